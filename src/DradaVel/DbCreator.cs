@@ -135,10 +135,10 @@ namespace DradaVel {
         }
 
         /// <summary>
-        /// Runs one statement in its own transaction. The async call is not awaited before the
-        /// commit, and any error it raises is never observed here.
+        /// Runs one statement in its own transaction, with its values as parameters. The async call
+        /// is not awaited before the commit, and any error it raises is never observed here.
         /// </summary>
-        public void executeQuery(string sqlCommand)
+        public void executeQuery(string sqlCommand, params SQLiteParameter[] values)
         {
             using (var cmd = new SQLiteCommand(dbConnection))
             {
@@ -146,6 +146,7 @@ namespace DradaVel {
                 {
 
                     cmd.CommandText = sqlCommand;
+                    cmd.Parameters.AddRange(values);
                     var ra = cmd.ExecuteNonQueryAsync();
                     trans.Commit();
                 }

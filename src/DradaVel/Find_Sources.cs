@@ -79,8 +79,9 @@ namespace DradaVel
         void SourceChange(object sender, NotifyCollectionChangedEventArgs e)
         {
 
-            // Video hosts found by the public finder. When none exist yet, each comms source still
-            // gets a row with no video.
+            // Video hosts found by the public finder. Each comms source first gets its row with no
+            // video (the unique CommsSN key turns the insert away once the row exists); a matching
+            // host then links its video.
             Pubsources = db.checkIfTableContainsData("Sources");
 
             for (int i = 0; i < _findInstance.Sources.Count; i++)
@@ -92,7 +93,6 @@ namespace DradaVel
                 var srcName = _findInstance.Sources[i].SourceName;
 
 
-                if (Pubsources.Count == 0)
                 {
                     // A new row starts with no video, every group flag False, return name set to
                     // the source name plus _return, and CommsRS True.
@@ -101,8 +101,8 @@ namespace DradaVel
                     db.fillTable(query);
                 }
 
-                // For each saved host, a matching name links the video; any other host tries an
-                // insert, which the unique CommsSN key rejects once the row exists.
+                // For each saved host, a matching name links the video; any other host tries the
+                // insert again, which the unique CommsSN key rejects once the row exists.
                 for (int j = 0; j < Pubsources.Count; j++)
                 {
 

@@ -13,9 +13,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Threading;
 
 using NAudio.Wave;
-using NDILibDotNet2.Processing;
-using NDILibDotNet2.Model;
-using NDILibDotNet2.Helper;
 
 using NewTek;
 using NewTek.NDI;
@@ -24,9 +21,7 @@ using Newtonsoft.Json;
 using FindSources;
 using System.Windows.Ink;
 using System.Xml.Serialization;
-using NDILibDotNet2.Utilities;
 using System.Text.RegularExpressions;
-using NDILibDotNet2.AudioProcessing;
 using Newtonsoft.Json.Linq;
 using static DradaVel.MainWindow;
 

@@ -178,6 +178,17 @@ namespace DradaVel
         }
 
         /// <summary>
+        /// Group one's twin of Toggle_Audio_GPTwo: the same switch as clicking that feed's headset.
+        /// </summary>
+        private void Toggle_Audio(AudioChannel audioChannel)
+        {
+            if (audioChannel != null)
+            {
+                HeadsetImage_MouseDown(audioChannel, null);
+            }
+        }
+
+        /// <summary>
         /// Switches one group two feed between program audio and comms. It then updates that feed's
         /// icons and applies the feed's slider level to the receiver that is now selected. A null
         /// channel does nothing.

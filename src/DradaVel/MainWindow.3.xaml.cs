@@ -1,4 +1,4 @@
-using DradaVel.FindSources;
+using FindSources;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using NewTek;
@@ -754,12 +754,7 @@ namespace DradaVel
         {
             this.grps = this.db.checkIfSourceTableContainsData("PublicSources");
 
-            this.lst.Items.Clear();
-
-            foreach (var source in this.grps)
-            {
-                UpdateList(source.GrpID_0, source.GrpID_1, source.GrpID_2, source.GrpID_3, source.GrpID_4, source.GrpID_5, source.CommsSN);
-            }
+            DisplaySources(this.grps);
 
             if ((this.Grp_One != null))
             {
@@ -771,6 +766,24 @@ namespace DradaVel
                 Selected_Group_Two();
             }
 
+        }
+
+        /// <summary>
+        /// Redraws the source list from the given PublicSources rows, as Refresh does.
+        /// </summary>
+        private void DisplaySources(System.Collections.ObjectModel.ObservableCollection<Grp_Src> sources)
+        {
+            this.lst.Items.Clear();
+
+            foreach (var source in sources)
+            {
+                UpdateList(source.GrpID_0, source.GrpID_1, source.GrpID_2, source.GrpID_3, source.GrpID_4, source.GrpID_5, source.CommsSN);
+            }
+        }
+
+        private void DisplaySourcesAfterDelete(System.Collections.ObjectModel.ObservableCollection<Grp_Src> sources)
+        {
+            DisplaySources(sources);
         }
 
         /// <summary>

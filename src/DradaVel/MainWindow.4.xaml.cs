@@ -659,6 +659,12 @@ namespace DradaVel
         private void chkItem_Checked(object sender, RoutedEventArgs e)
         {
             CheckBox mybut = (CheckBox)sender;
+            // Drawing the list ticks the saved members through the binding before the box is
+            // loaded; only a tick by hand adds a source.
+            if (!mybut.IsLoaded)
+            {
+                return;
+            }
             try
             {
                 // Groups are told apart by substring, checked in order 0 to 5. Only the first

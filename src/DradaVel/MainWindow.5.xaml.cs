@@ -2,7 +2,7 @@ namespace DradaVel
 {
     #region Usings
 
-    using DradaVel.FindSources;
+    using FindSources;
     using NewTek;
     using NewTek.NDI;
     using System;

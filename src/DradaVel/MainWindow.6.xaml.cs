@@ -12,8 +12,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using TouchScreenHelper;
-using XamlAnimatedGif;
 using Point = System.Windows.Point;
 using System.Net.Http;
 using System.Windows.Controls;
@@ -22,11 +20,9 @@ using System.Windows.Media.TextFormatting;
 using Console = System.Console;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
-using DradaVel.Windows;
 using NAudio.Wave;
 using System.Security.Principal;
 using DeviceId;
-using WindowsAdminChecker;
 using System.Net.Http.Headers;
 using Microsoft.Win32;
 using FindSources;
@@ -42,10 +38,13 @@ namespace DradaVel
         /// Builds one tile for a source in group one and returns the panel that holds it.
         /// meldeFenCommsSource must always be a real source name. meldeFenSource may be the text
         /// "null" (a string, not a null reference), meaning there is no video source. The tile is
-        /// also registered in bd_Studio, bd_Comms, m_previewBorders, m_previewGpOne and grp_One.
+        /// also registered in bd_Studio, bd_Comms, m_previewBorders, m_previewGpOne and grp_One;
+        /// with groupTwo, in group two's lists and wired to group two's handlers instead.
         /// </summary>
-        private System.Windows.Controls.StackPanel GetStackPanelGroupOne(string meldeFenSource, string meldeFenCommsSource, string grp, string Mixminus)
+        private System.Windows.Controls.StackPanel GetStackPanelGroupOne(string meldeFenSource, string meldeFenCommsSource, string grp, string Mixminus, bool groupTwo = false)
         {
+            MouseButtonEventHandler headsetClick = groupTwo ? HeadsetImage_Mouse : new MouseButtonEventHandler(HeadsetImage_MouseDown);
+            MouseButtonEventHandler volumeClick = groupTwo ? VolumeImage_Mouse : new MouseButtonEventHandler(VolumeImage_MouseDown);
             TextBlock tb = new TextBlock();
             Color brushColor = (Color)ColorConverter.ConvertFromString("#505050");
             tb.Foreground = new SolidColorBrush(brushColor);
@@ -142,7 +141,7 @@ namespace DradaVel
             volumeSlider.TickFrequency = 2;
             volumeSlider.AutoToolTipPlacement = AutoToolTipPlacement.BottomRight;
             volumeSlider.TickPlacement = TickPlacement.BottomRight;
-            volumeSlider.ValueChanged += panelVolumeSlider_ValueChanged;
+            volumeSlider.ValueChanged += groupTwo ? panelVolumeSlider_ValueChange : new RoutedPropertyChangedEventHandler<double>(panelVolumeSlider_ValueChanged);
             volumeSlider.TouchDown += SizeSlider_TouchDown;
             volumeSlider.Height = 120;
             volumeSlider.IsTabStop = false;
@@ -173,7 +172,7 @@ namespace DradaVel
 
             // add to the list
 
-            bd_Studio.Add(receiveviewer);
+            (groupTwo ? bd_Studio_two : bd_Studio).Add(receiveviewer);
             // Metadata from the preview viewer is handled here. The comms viewer below gets no
             // such handler.
             receiveviewer.MetaDataChanged += NdiReceiveViewer_MetaDataChanged;
@@ -217,7 +216,7 @@ namespace DradaVel
             receiveviewer_audio.ConnectedSource = new Source(meldeFenCommsSource);
 
             receiveviewer_audio.IsAudioEnabled = false;
-            bd_Comms.Add(receiveviewer_audio);
+            (groupTwo ? bd_Comms_two : bd_Comms).Add(receiveviewer_audio);
 
             // The headset and mute controls each hold both viewers, so they act on the preview and
             // comms streams together.
@@ -228,13 +227,13 @@ namespace DradaVel
             {
                 imgHeadset.Name = "imgHeadset_" + Helper.GetHostName(meldeFenSource).Replace("-", "_");
                 imgHeadset.Source = Resource_Icon_Headset_White;
-                imgHeadset.MouseDown += HeadsetImage_MouseDown;
+                imgHeadset.MouseDown += headsetClick;
             }
             else
             {
                 imgHeadset.Name = "imgHeadset_" + Helper.GetHostName(meldeFenCommsSource).Replace("-", "_");
                 imgHeadset.Source = Resource_Icon_Headset_White;
-                imgHeadset.MouseDown += HeadsetImage_MouseDown;
+                imgHeadset.MouseDown += headsetClick;
             }
             VolumeImage imgVolumeMute = new VolumeImage(receiveviewer, receiveviewer_audio);
             imgVolumeMute.Width = 30;
@@ -243,13 +242,13 @@ namespace DradaVel
             {
                 imgVolumeMute.Name = "imgVolumeMute_" + Helper.GetHostName(meldeFenSource).Replace("-", "_");
                 imgVolumeMute.Source = Resource_Icon_Volume_Green;
-                imgVolumeMute.MouseDown += VolumeImage_MouseDown;
+                imgVolumeMute.MouseDown += volumeClick;
             }
             else
             {
                 imgVolumeMute.Name = "imgVolumeMute_" + Helper.GetHostName(meldeFenCommsSource).Replace("-", "_");
                 imgVolumeMute.Source = Resource_Icon_Volume_Green;
-                imgVolumeMute.MouseDown += VolumeImage_MouseDown;
+                imgVolumeMute.MouseDown += volumeClick;
             }
             SettingsImage imgSettings = new SettingsImage();
             if (meldeFenSource != "null")
@@ -302,7 +301,7 @@ namespace DradaVel
             borderPreview_0.AllowDrop = true;
             // add to the lists...
             m_previewBorders.Add(borderPreview_0);
-            m_previewGpOne.Add(borderPreview_0);
+            (groupTwo ? m_previewGpTwo : m_previewGpOne).Add(borderPreview_0);
             Console.WriteLine(m_previewGpOne.Count);
 
             Grid p_0 = new Grid();
@@ -398,9 +397,17 @@ namespace DradaVel
 
             // grp_One keeps references to this tile's parts so the meters, label and viewers can
             // be reached later by source name.
-            grp_One.Add(new Grp_One(meldeFenCommsSource, vPannel_0, receiveviewer_audio, receiveviewer, grp, progressBarLeft, progressBarRight, tb));
+            if (groupTwo)
+                grp_Two.Add(new Grp_Two(meldeFenCommsSource, vPannel_0, receiveviewer_audio, receiveviewer, grp, progressBarLeft, progressBarRight, tb));
+            else
+                grp_One.Add(new Grp_One(meldeFenCommsSource, vPannel_0, receiveviewer_audio, receiveviewer, grp, progressBarLeft, progressBarRight, tb));
 
             return vPannel_0;
+        }
+
+        private System.Windows.Controls.StackPanel GetStackPanelGroupTwo(string meldeFenSource, string meldeFenCommsSource, string grp, string Mixminus)
+        {
+            return GetStackPanelGroupOne(meldeFenSource, meldeFenCommsSource, grp, Mixminus, true);
         }
 
 
@@ -504,6 +511,29 @@ namespace DradaVel
 
             }
 
+        }
+
+        /// <summary>
+        /// The keyboard twin of a double click on a tile: the mic goes to this one source. Each
+        /// receiver matches only the slots it holds.
+        /// </summary>
+        private void mixGrpTwoUnMute(string source)
+        {
+            foreach (var receiver in CommsReceivers())
+            {
+                receiver.UnMute_BD(source);
+            }
+        }
+
+        /// <summary>
+        /// The keyboard twin of a single click on a tile: the mic stops going to this source.
+        /// </summary>
+        private void mixGrpTwoMute(string source)
+        {
+            foreach (var receiver in CommsReceivers())
+            {
+                receiver.Mute_BD(source);
+            }
         }
 
         #endregion

@@ -12,7 +12,6 @@ using NewTek;
 using NewTek.NDI;
 using NewTek.NDI.WPF;
 using NAudio.Wave;
-using WoWonder_Messenger;
 using System.Xml;
 using Nancy.Json;
 using System.Windows.Media.Animation;
@@ -326,6 +325,19 @@ namespace DradaVel
             lastpressedkey = e.Key;
             lastPressTime = currentTime;
         }
+        /// <summary>
+        /// Metadata from a tile's preview viewer goes to the tile's border, whose tally colours
+        /// XmlDecode sets.
+        /// </summary>
+        private void NdiReceiveViewer_MetaDataChanged(object sender, string metadata)
+        {
+            ReceiveViewBorder previewBorder = m_previewBorders.FirstOrDefault(border => border.Child == sender);
+            if (previewBorder != null)
+            {
+                XmlDecode(previewBorder, metadata, previewBorder.Source);
+            }
+        }
+
         /// <summary>
         /// Reads an NDI tally echo and updates the frame only when the program or preview flag has
         /// changed, so repeated identical messages do not touch the UI.

@@ -66,6 +66,14 @@ namespace DradaVel
             }
         }
 
+        /// <summary>
+        /// The keyboard twin of clicking a group two tile's speaker.
+        /// </summary>
+        private void volume_mute_two(VolumeImage volumeImage)
+        {
+            VolumeImage_Mouse(volumeImage, null);
+        }
+
         private void panelVolumeSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             Slider volSlider = sender as Slider;
@@ -288,6 +296,147 @@ namespace DradaVel
             dispatcherTimerInit.Start();
         }
 
+        /// <summary>
+        /// Runs once per Dante block on the library's thread. Receive channels 0-1 are group one's
+        /// Dante input and 2-3 group two's; transmit channels 0-1 carry slot one's group and 2-3
+        /// slot two's. Samples are 32-bit integers at full scale int.MaxValue, channel by channel
+        /// (see the Dante stand-in).
+        /// </summary>
+        private void Callback(int rxChannels, int txChannels, int samples)
+        {
+            for (int c = 0; c < rxChannels; c++)
+            {
+                int peak = 0;
+                for (int s = 0; s < samples; s++)
+                {
+                    peak = Math.Max(peak, Math.Abs(Math.Max(Audio[c * samples + s], -int.MaxValue)));
+                }
+                InputPeak[c] = peak;
+            }
+
+            if (!InputAudio_GrpOne)
+            {
+                DanteToNdi(sendInstancePtr, audio_frame_dante, 0, samples, dante_Voulme_GrpOne);
+            }
+            if (!InputAudio_Grptwo)
+            {
+                DanteToNdi(sendInstancePtr_new, audio_frame_out_new, 2 * samples, samples, dante_Voulme_GrpTwo);
+            }
+
+            NdiToDante(_exitThread ? Grp_One : null, rxChannels * samples, samples);
+            NdiToDante(_exitThread_Two ? Grp_Two : null, (rxChannels + 2) * samples, samples);
+
+            if (Aud_gpone)
+            {
+                MonitorDante(0, samples, ref _haveAudioDevice, ref _waveFormat, ref _bufferedProvider, ref _multiplexProvider, ref _wasapiOut);
+            }
+            if (Aud_gptwo)
+            {
+                MonitorDante(2 * samples, samples, ref _haveAudioDevice_grpTwo, ref _waveFormat_grpTwo, ref _bufferedProvider_grpTwo, ref _multiplexProvider_grpTwo, ref _wasapiOut_grpTwo);
+            }
+        }
+
+        /// <summary>
+        /// Sends a pair of Dante receive channels, starting at first, as planar float audio on an
+        /// NDI sender.
+        /// </summary>
+        private void DanteToNdi(IntPtr sender, NDIlib.audio_frame_v2_t frame, int first, int samples, double volume)
+        {
+            float[] block = new float[2 * samples];
+            for (int i = 0; i < block.Length; i++)
+            {
+                block[i] = (float)(Audio[first + i] / (double)int.MaxValue * volume);
+            }
+            System.Runtime.InteropServices.Marshal.Copy(block, 0, frame.p_data, block.Length);
+            NDIlib.send_send_audio_v2(sender, ref frame);
+        }
+
+        /// <summary>
+        /// Writes one block of the group's talk ("machine (n)" for GrpID_n) to a pair of transmit
+        /// channels starting at first; silence when no group is given.
+        /// </summary>
+        private void NdiToDante(string grp, int first, int samples)
+        {
+            int n = grp == null ? -1 : Array.FindIndex(new[] { "GrpID_0", "GrpID_1", "GrpID_2", "GrpID_3", "GrpID_4", "GrpID_5" }, id => grp.Contains(id));
+            if (n < 0)
+            {
+                Array.Clear(Audio, first, 2 * samples);
+                return;
+            }
+            ref NDIlib.audio_frame_v2_t frame = ref DanteFrame(n);
+            NDIlib.framesync_capture_audio(_framesync[n], ref frame, 48000, 2, samples);
+            float[] block = new float[2 * samples];
+            System.Runtime.InteropServices.Marshal.Copy(frame.p_data, block, 0, block.Length);
+            NDIlib.framesync_free_audio(_framesync[n], ref frame);
+            for (int i = 0; i < block.Length; i++)
+            {
+                Audio[first + i] = (int)(Math.Max(-1f, Math.Min(1f, block[i])) * int.MaxValue);
+            }
+        }
+
+        private ref NDIlib.audio_frame_v2_t DanteFrame(int n)
+        {
+            switch (n)
+            {
+                case 1: return ref audioFrame_dante_1;
+                case 2: return ref audioFrame_dante_2;
+                case 3: return ref audioFrame_dante_3;
+                case 4: return ref audioFrame_dante_4;
+                case 5: return ref audioFrame_dante_5;
+                default: return ref audioFrame_dante;
+            }
+        }
+
+        /// <summary>
+        /// Plays a pair of Dante receive channels on this PC's default output, opening it on first
+        /// use; without an output device monitoring is skipped from then on.
+        /// </summary>
+        private void MonitorDante(int first, int samples, ref bool haveDevice, ref NAudio.Wave.WaveFormat format, ref NAudio.Wave.BufferedWaveProvider buffered,
+            ref NAudio.Wave.MultiplexingWaveProvider multiplex, ref NAudio.Wave.WasapiOut output)
+        {
+            if (!haveDevice)
+            {
+                return;
+            }
+            if (output == null)
+            {
+                try
+                {
+                    format = NAudio.Wave.WaveFormat.CreateIeeeFloatWaveFormat(48000, 2);
+                    buffered = new NAudio.Wave.BufferedWaveProvider(format) { DiscardOnBufferOverflow = true };
+                    multiplex = new NAudio.Wave.MultiplexingWaveProvider(new NAudio.Wave.IWaveProvider[] { buffered }, 2);
+                    output = new NAudio.Wave.WasapiOut();
+                    output.Init(multiplex);
+                    output.Play();
+                }
+                catch (Exception)
+                {
+                    haveDevice = false;
+                    return;
+                }
+            }
+            byte[] bytes = new byte[2 * samples * sizeof(float)];
+            for (int s = 0; s < samples; s++)
+            {
+                for (int c = 0; c < 2; c++)
+                {
+                    float sample = (float)(Audio[first + c * samples + s] / (double)int.MaxValue);
+                    Buffer.BlockCopy(BitConverter.GetBytes(sample), 0, bytes, (2 * s + c) * sizeof(float), sizeof(float));
+                }
+            }
+            buffered.AddSamples(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>
+        /// Every 420 ms while the Dante link is up: the input meters show each group's receive
+        /// peaks.
+        /// </summary>
+        private void Tick_init(object sender, EventArgs e)
+        {
+            Input_One.Value = Math.Max(InputPeak[0], InputPeak[1]) / (double)int.MaxValue * Input_One.Maximum;
+            Input_Two.Value = Math.Max(InputPeak[2], InputPeak[3]) / (double)int.MaxValue * Input_Two.Maximum;
+        }
+
         private void Background_Checked(object sender, RoutedEventArgs e)
         {
             /* Set the window background to White */
@@ -323,6 +472,7 @@ namespace DradaVel
             uih.Background = new System.Windows.Media.SolidColorBrush(color);
             uii.Background = new System.Windows.Media.SolidColorBrush(color);
             uij.Background = new System.Windows.Media.SolidColorBrush(color);
+            uik.Background = new System.Windows.Media.SolidColorBrush(color);
         }
 
         private void Init_UnChecked(object sender, RoutedEventArgs e)

@@ -344,5 +344,13 @@ namespace DradaVel
                 }
             }
         }
+
+        /// <summary>
+        /// The keyboard twin of clicking a group one tile's speaker.
+        /// </summary>
+        private void volume_mute(VolumeImage volumeImage)
+        {
+            VolumeImage_MouseDown(volumeImage, null);
+        }
     }
 }

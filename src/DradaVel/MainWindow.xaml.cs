@@ -29,13 +29,9 @@ using Nancy.Json;
 using System.Timers;
 using DeviceId;
 using System.Net.NetworkInformation;
-using NDILibDotNet2.Native.NDI;
-using NDILibDotNet2.Native.NDI.Common;
-using NDILibDotNet2.Native.NDI.Send;
 using System.Security.Cryptography;
 using System.Windows.Media.Animation;
 using IxreTix;
-using XamlAnimatedGif;
 using System.Net.Http;
 using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
@@ -43,7 +39,6 @@ using System.Windows.Media.Effects;
 using NAudio.Dsp;
 using static FindSources.PublicSources;
 using Microsoft.Win32.SafeHandles;
-using SQLite;
 using System.Windows.Ink;
 using Audinate.dal_dotnet;
 using System.Runtime.Remoting.Contexts;
@@ -307,6 +302,99 @@ namespace DradaVel
         private static bool CheckFileExists(string fileName)
         {
             return File.Exists(fileName);
+        }
+
+        /// <summary>
+        /// The six comms receivers, one per group slot: index n serves GrpID_n.
+        /// </summary>
+        private FindSources.Receiver_Comms[] CommsReceivers()
+        {
+            return new[] { receiver_Comms_zero, receiver_Comms_one, receiver_Comms_two, receiver_Comms_three, receiver_Comms_four, receiver_Comms_five };
+        }
+
+        /// <summary>
+        /// Lists the saved groups and connects each group's members to its receiver. A new
+        /// database gets its single Comms_Group row first, with every slot empty ('null').
+        /// </summary>
+        private void AddGroupNames(List<Comms_Grp> grpNameList)
+        {
+            if (grpNameList.Count == 0)
+            {
+                db.executeQuery("INSERT into Comms_Group(GrpID_0,GrpID_1,GrpID_2,GrpID_3,GrpID_4,GrpID_5) values(@slot,@slot,@slot,@slot,@slot,@slot)",
+                    new System.Data.SQLite.SQLiteParameter("@slot", "null"));
+            }
+            RefreshList();
+
+            var receivers = CommsReceivers();
+            foreach (var item in this.grpNameList)
+            {
+                string[] slots = { item.GrpID_0, item.GrpID_1, item.GrpID_2, item.GrpID_3, item.GrpID_4, item.GrpID_5 };
+                for (int n = 0; n < slots.Length; n++)
+                {
+                    if (!slots[n].Contains("null"))
+                    {
+                        receivers[n].BD_Group("GrpID_" + n, null, true, grps);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops the saved sources that are in no group; discovery adds back those still on the
+        /// network.
+        /// </summary>
+        private void RemoveSrcOnInit(ObservableCollection<Grp_Src> grps)
+        {
+            foreach (var source in grps)
+            {
+                if (source.GrpID_0 == "False" && source.GrpID_1 == "False" && source.GrpID_2 == "False" &&
+                    source.GrpID_3 == "False" && source.GrpID_4 == "False" && source.GrpID_5 == "False")
+                {
+                    db.executeQuery("DELETE FROM PublicSources WHERE CommsSN = @name", new System.Data.SQLite.SQLiteParameter("@name", source.CommsSN));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Every 200 ms, on a pool thread: the tiles' level meters show the mic's peaks while talk
+        /// is on.
+        /// </summary>
+        private void Tick()
+        {
+            Dispatcher.Invoke(() =>
+            {
+                float left = level ? receiver_Comms_zero.InputPeak[0] : 0;
+                float right = level ? receiver_Comms_zero.InputPeak[1] : 0;
+                foreach (var tile in grp_One)
+                {
+                    tile.Prog_a.Value = left * tile.Prog_a.Maximum;
+                    tile.Prog_b.Value = right * tile.Prog_b.Maximum;
+                }
+                foreach (var tile in grp_Two)
+                {
+                    tile.Prog_a.Value = left * tile.Prog_a.Maximum;
+                    tile.Prog_b.Value = right * tile.Prog_b.Maximum;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Closing the window stops the receivers' threads and the finders, so the program ends.
+        /// </summary>
+        private void TheMainWindow_Closed(object sender, EventArgs e)
+        {
+            dispatcherTimer.Stop();
+            foreach (var receiver in CommsReceivers())
+            {
+                receiver.Dispose();
+            }
+            Find.DisposeFinder();
+            Public_Sources.DisposeFinder();
+        }
+
+        private void Deactivate_Click(object sender, RoutedEventArgs e)
+        {
+            new DeActivate(deviceId).Show();
         }
         public async void Login_License(string deviceId)
         {

@@ -91,6 +91,10 @@ namespace FindSources
         private NewTek.NDIlib.audio_frame_v2_t audio;
         private NewTek.NDIlib.audio_frame_v2_t dante_GrpOne_audio;
         private NewTek.NDIlib.audio_frame_v2_t dante_GrpTwo_audio;
+        /// <summary>
+        /// This pass's mix of every connected source, sent to the Dante side by Mix_Dante.
+        /// </summary>
+        private NewTek.NDIlib.audio_frame_v2_t dante_out;
 
         private NewTek.NDIlib.video_frame_v2_t[] videoframe = new NewTek.NDIlib.video_frame_v2_t[6];
 
@@ -116,7 +120,7 @@ namespace FindSources
         /// a slot. Without grp, check true connects recName alone, and check false disconnects
         /// every Rec_Grp entry whose name contains recName, ignoring case.
         /// </summary>
-        public void BD_Group(string GrpID, string recName, bool check,  ObservableCollection<DradaVel.Grp_Src> grp)
+        public void BD_Group(string GrpID, string recName, bool check,  ObservableCollection<DradaVel.Grp_Src> grp = null)
         {
             if (grp!=null)
             {
@@ -168,7 +172,7 @@ namespace FindSources
                     {
                         if(Rec_Grp[i].Name.ToLower().Contains(recName.ToLower()))
                         {
-                            DisconnectSource(recName, i);
+                            for (int j = 0; j < 6; j++) { DisconnectSource(recName, j); }
                             Rec_Grp.Remove(Rec_Grp[i]);
                         }
                     }
@@ -288,7 +292,7 @@ namespace FindSources
                         _recvInstancePtr[i] = IntPtr.Zero;
                         sendInstancePtr[i] = IntPtr.Zero;
                         _framesync[i] = IntPtr.Zero;
-                        
+                        _source[i] = null;
                     }
                 }
  
@@ -337,6 +341,9 @@ namespace FindSources
             }
             DanteGrpOne();
             DanteGrpTwo();
+            dante_out = new NewTek.NDIlib.audio_frame_v2_t { sample_rate = 48000, no_channels = 2, no_samples = 1600, timecode = NewTek.NDIlib.send_timecode_synthesize,
+                channel_stride_in_bytes = 1600 * sizeof(float), p_data = Marshal.AllocHGlobal(2 * 1600 * sizeof(float)) };
+            clear(dante_out.p_data, 1600 * 2);
             _CommsThread = new Thread(status);
             _CommsThread.Start();
         }
@@ -377,6 +384,7 @@ namespace FindSources
                     if (Sourcecount == 1)
                     {
                         NewTek.NDIlib.framesync_capture_audio(_framesync[i], ref audio_frame_in[i], 48000, 2, 1600);
+                        Mix(dante_out.p_data, audio_frame_in[i].p_data, 1600 * 2);
                         for (int j = 0; audio_frame_in[i].p_data != IntPtr.Zero && j <= 5; j++)
                         {
                             // j != i keeps a source's own audio out of the feed sent back to it.
@@ -388,6 +396,7 @@ namespace FindSources
                         NewTek.NDIlib.framesync_free_audio(_framesync[i], ref audio_frame_in[i]);
                     }
                 }
+                Mix_Dante();
 
                 if (Dante_mic_play_GrpOne == true)
                 {
@@ -454,9 +463,14 @@ namespace FindSources
                 _CommsThread = null;
             }
         }
+        /// <summary>
+        /// Sends this pass's mix of the connected sources on the Dante sender ("machine (n)"), then
+        /// starts the next mix from silence. The Dante groups' own audio is never in it.
+        /// </summary>
         public void Mix_Dante()
         {
-
+            NewTek.NDIlib.send_send_audio_v2(sendInstancePtr_Dante, ref dante_out);
+            clear(dante_out.p_data, 1600 * 2);
         }
         public void DanteGrpOne()
         {
