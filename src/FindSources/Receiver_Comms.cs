@@ -384,7 +384,10 @@ namespace FindSources
                     if (Sourcecount == 1)
                     {
                         NewTek.NDIlib.framesync_capture_audio(_framesync[i], ref audio_frame_in[i], 48000, 2, 1600);
-                        Mix(dante_out.p_data, audio_frame_in[i].p_data, 1600 * 2);
+                        if (audio_frame_in[i].p_data != IntPtr.Zero)
+                        {
+                            Mix(dante_out.p_data, audio_frame_in[i].p_data, 1600 * 2);
+                        }
                         for (int j = 0; audio_frame_in[i].p_data != IntPtr.Zero && j <= 5; j++)
                         {
                             // j != i keeps a source's own audio out of the feed sent back to it.
