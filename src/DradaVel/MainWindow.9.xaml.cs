@@ -415,15 +415,13 @@ namespace DradaVel
                     return;
                 }
             }
-            byte[] bytes = new byte[2 * samples * sizeof(float)];
-            for (int s = 0; s < samples; s++)
+            float[] interleaved = new float[2 * samples];
+            for (int i = 0; i < interleaved.Length; i++)
             {
-                for (int c = 0; c < 2; c++)
-                {
-                    float sample = (float)(Audio[first + c * samples + s] / (double)int.MaxValue);
-                    Buffer.BlockCopy(BitConverter.GetBytes(sample), 0, bytes, (2 * s + c) * sizeof(float), sizeof(float));
-                }
+                interleaved[i] = (float)(Audio[first + (i % 2) * samples + i / 2] / (double)int.MaxValue);
             }
+            byte[] bytes = new byte[interleaved.Length * sizeof(float)];
+            Buffer.BlockCopy(interleaved, 0, bytes, 0, bytes.Length);
             buffered.AddSamples(bytes, 0, bytes.Length);
         }
 
