@@ -7,4 +7,9 @@ namespace DradaVel;
 /// </summary>
 public partial class App : Application
 {
+    // The desk is created unshown: only the licence check (Module_Name) shows it.
+    private void Application_Startup(object sender, StartupEventArgs e)
+    {
+        MainWindow = new MainWindow();
+    }
 }
