@@ -781,9 +781,14 @@ namespace DradaVel
             }
         }
 
+        /// <summary>
+        /// Redraws the source list from PublicSources as it is after the delete; the rows given
+        /// were read before it.
+        /// </summary>
         private void DisplaySourcesAfterDelete(System.Collections.ObjectModel.ObservableCollection<Grp_Src> sources)
         {
-            DisplaySources(sources);
+            this.grps = this.db.checkIfSourceTableContainsData("PublicSources");
+            DisplaySources(this.grps);
         }
 
         /// <summary>
@@ -798,6 +803,17 @@ namespace DradaVel
 
             try
             {
+                // The members leave the slot's receiver as unticking them does.
+                var receivers = CommsReceivers();
+                for (int n = 0; n < receivers.Length; n++)
+                {
+                    if (!this.Del_Grp.Contains("GrpID_" + n)) continue;
+                    foreach (var source in this.grps)
+                    {
+                        string[] flags = { source.GrpID_0, source.GrpID_1, source.GrpID_2, source.GrpID_3, source.GrpID_4, source.GrpID_5 };
+                        if (flags[n].Contains("True")) receivers[n].BD_Group(this.Del_Grp, source.CommsSN, false);
+                    }
+                }
                 if (this.Del_Grp.Contains("GrpID_0"))
                 {
                     // The literal 'null' is written, not SQL NULL, because every reader tests for

@@ -295,13 +295,13 @@ namespace DradaVel
                     {
                         // The mix call runs before the icon changes, so the icon records the state
                         // that was just applied.
-                        mixGrpTwoMute(m_previewGpTwo[0].Source);
+                        GroupImage_MouseDown(m_previewGpTwo[0].GrpImage, null);
 
                         m_previewGpTwo[0].GrpImage.Source = Resource_Icon_Group_White;
                     }
                     else
                     {
-                        mixGrpTwoUnMute(m_previewGpTwo[0].Source);
+                        GroupImage_MouseDown(m_previewGpTwo[0].GrpImage, null);
 
                         m_previewGpTwo[0].GrpImage.Source = Resource_Icon_Group_Green;
                     }
@@ -316,13 +316,13 @@ namespace DradaVel
                     {
                         if (m_previewGpTwo[1].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpTwo[1].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[1].GrpImage, null);
 
                             m_previewGpTwo[1].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpTwo[1].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[1].GrpImage, null);
 
                             m_previewGpTwo[1].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -338,13 +338,13 @@ namespace DradaVel
                     {
                         if (m_previewGpTwo[2].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpTwo[2].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[2].GrpImage, null);
 
                             m_previewGpTwo[2].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpTwo[2].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[2].GrpImage, null);
 
                             m_previewGpTwo[2].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -360,13 +360,13 @@ namespace DradaVel
                     {
                         if (m_previewGpTwo[3].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpTwo[3].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[3].GrpImage, null);
 
                             m_previewGpTwo[3].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpTwo[3].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[3].GrpImage, null);
 
                             m_previewGpTwo[3].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -382,13 +382,13 @@ namespace DradaVel
                     {
                         if (m_previewGpTwo[4].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpTwo[4].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[4].GrpImage, null);
 
                             m_previewGpTwo[4].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpTwo[4].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[4].GrpImage, null);
 
                             m_previewGpTwo[4].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -404,13 +404,13 @@ namespace DradaVel
                     {
                         if (m_previewGpTwo[5].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpTwo[5].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[5].GrpImage, null);
 
                             m_previewGpTwo[5].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpTwo[5].Source);
+                            GroupImage_MouseDown(m_previewGpTwo[5].GrpImage, null);
 
                             m_previewGpTwo[5].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -554,13 +554,13 @@ namespace DradaVel
                     // icon white, and the next press reverses it.
                     if (m_previewGpOne[0].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                     {
-                        mixGrpTwoMute(m_previewGpOne[0].Source);
+                        GroupImage_MouseDown(m_previewGpOne[0].GrpImage, null);
 
                         m_previewGpOne[0].GrpImage.Source = Resource_Icon_Group_White;
                     }
                     else
                     {
-                        mixGrpTwoUnMute(m_previewGpOne[0].Source);
+                        GroupImage_MouseDown(m_previewGpOne[0].GrpImage, null);
 
                         m_previewGpOne[0].GrpImage.Source = Resource_Icon_Group_Green;
                     }
@@ -574,13 +574,13 @@ namespace DradaVel
                     {
                         if (m_previewGpOne[1].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpOne[1].Source);
+                            GroupImage_MouseDown(m_previewGpOne[1].GrpImage, null);
 
                             m_previewGpOne[1].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpOne[1].Source);
+                            GroupImage_MouseDown(m_previewGpOne[1].GrpImage, null);
 
                             m_previewGpOne[1].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -595,13 +595,13 @@ namespace DradaVel
                     {
                         if (m_previewGpOne[2].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpOne[2].Source);
+                            GroupImage_MouseDown(m_previewGpOne[2].GrpImage, null);
 
                             m_previewGpOne[2].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpOne[2].Source);
+                            GroupImage_MouseDown(m_previewGpOne[2].GrpImage, null);
 
                             m_previewGpOne[2].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -616,13 +616,13 @@ namespace DradaVel
                     {
                         if (m_previewGpOne[3].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpOne[3].Source);
+                            GroupImage_MouseDown(m_previewGpOne[3].GrpImage, null);
 
                             m_previewGpOne[3].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpOne[3].Source);
+                            GroupImage_MouseDown(m_previewGpOne[3].GrpImage, null);
 
                             m_previewGpOne[3].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -637,13 +637,13 @@ namespace DradaVel
                     {
                         if (m_previewGpOne[4].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpOne[4].Source);
+                            GroupImage_MouseDown(m_previewGpOne[4].GrpImage, null);
 
                             m_previewGpOne[4].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpOne[4].Source);
+                            GroupImage_MouseDown(m_previewGpOne[4].GrpImage, null);
 
                             m_previewGpOne[4].GrpImage.Source = Resource_Icon_Group_Green;
                         }
@@ -658,13 +658,13 @@ namespace DradaVel
                     {
                         if (m_previewGpOne[5].GrpImage.Source.Equals(Resource_Icon_Group_Green))
                         {
-                            mixGrpTwoMute(m_previewGpOne[5].Source);
+                            GroupImage_MouseDown(m_previewGpOne[5].GrpImage, null);
 
                             m_previewGpOne[5].GrpImage.Source = Resource_Icon_Group_White;
                         }
                         else
                         {
-                            mixGrpTwoUnMute(m_previewGpOne[5].Source);
+                            GroupImage_MouseDown(m_previewGpOne[5].GrpImage, null);
 
                             m_previewGpOne[5].GrpImage.Source = Resource_Icon_Group_Green;
                         }

@@ -370,7 +370,7 @@ namespace DradaVel
             NDIlib.framesync_free_audio(_framesync[n], ref frame);
             for (int i = 0; i < block.Length; i++)
             {
-                Audio[first + i] = (int)(Math.Max(-1f, Math.Min(1f, block[i])) * int.MaxValue);
+                Audio[first + i] = (int)(Math.Max(-1.0, Math.Min(1.0, block[i])) * int.MaxValue);
             }
         }
 
