@@ -288,23 +288,7 @@ namespace DradaVel
             {
                 if (m_previewGpTwo.Count > 0)
                 {
-                    // Equals compares against the shared Resource_Icon_Group_Green instance. If
-                    // the icon is replaced with a different image object that shows the same
-                    // picture, it reads as muted, and the next press unmutes instead.
-                    if (m_previewGpTwo[0].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                    {
-                        // The mix call runs before the icon changes, so the icon records the state
-                        // that was just applied.
-                        GroupImage_MouseDown(m_previewGpTwo[0].GrpImage, null);
-
-                        m_previewGpTwo[0].GrpImage.Source = Resource_Icon_Group_White;
-                    }
-                    else
-                    {
-                        GroupImage_MouseDown(m_previewGpTwo[0].GrpImage, null);
-
-                        m_previewGpTwo[0].GrpImage.Source = Resource_Icon_Group_Green;
-                    }
+                    GroupImage_MouseDown(m_previewGpTwo[0].GrpImage, null);
                 }
                 
             }
@@ -314,18 +298,7 @@ namespace DradaVel
                 {
                     if (m_previewGpTwo.Count >= 2)
                     {
-                        if (m_previewGpTwo[1].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[1].GrpImage, null);
-
-                            m_previewGpTwo[1].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[1].GrpImage, null);
-
-                            m_previewGpTwo[1].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpTwo[1].GrpImage, null);
                     }
                 }
                 
@@ -336,18 +309,7 @@ namespace DradaVel
                 {
                     if (m_previewGpTwo.Count >= 3)
                     {
-                        if (m_previewGpTwo[2].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[2].GrpImage, null);
-
-                            m_previewGpTwo[2].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[2].GrpImage, null);
-
-                            m_previewGpTwo[2].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpTwo[2].GrpImage, null);
                     }
                 }
                 
@@ -358,18 +320,7 @@ namespace DradaVel
                 {
                     if (m_previewGpTwo.Count >= 4)
                     {
-                        if (m_previewGpTwo[3].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[3].GrpImage, null);
-
-                            m_previewGpTwo[3].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[3].GrpImage, null);
-
-                            m_previewGpTwo[3].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpTwo[3].GrpImage, null);
                     }
                 }
                 
@@ -380,18 +331,7 @@ namespace DradaVel
                 {
                     if (m_previewGpTwo.Count >= 5)
                     {
-                        if (m_previewGpTwo[4].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[4].GrpImage, null);
-
-                            m_previewGpTwo[4].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[4].GrpImage, null);
-
-                            m_previewGpTwo[4].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpTwo[4].GrpImage, null);
                     }
                 }
                 
@@ -402,18 +342,7 @@ namespace DradaVel
                 {
                     if (m_previewGpTwo.Count >= 6)
                     {
-                        if (m_previewGpTwo[5].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[5].GrpImage, null);
-
-                            m_previewGpTwo[5].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpTwo[5].GrpImage, null);
-
-                            m_previewGpTwo[5].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpTwo[5].GrpImage, null);
                     }
                 }
                 
@@ -550,20 +479,7 @@ namespace DradaVel
             {
                 if (m_previewGpOne.Count > 0)
                 {
-                    // A green icon means unmuted. This press mutes the participant and turns the
-                    // icon white, and the next press reverses it.
-                    if (m_previewGpOne[0].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                    {
-                        GroupImage_MouseDown(m_previewGpOne[0].GrpImage, null);
-
-                        m_previewGpOne[0].GrpImage.Source = Resource_Icon_Group_White;
-                    }
-                    else
-                    {
-                        GroupImage_MouseDown(m_previewGpOne[0].GrpImage, null);
-
-                        m_previewGpOne[0].GrpImage.Source = Resource_Icon_Group_Green;
-                    }
+                    GroupImage_MouseDown(m_previewGpOne[0].GrpImage, null);
                 }
             }
             else if (e.Key == Key.D2 && Keyboard.IsKeyDown(Key.LeftShift))
@@ -572,18 +488,7 @@ namespace DradaVel
                 {
                     if (m_previewGpOne.Count >= 2)
                     {
-                        if (m_previewGpOne[1].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[1].GrpImage, null);
-
-                            m_previewGpOne[1].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[1].GrpImage, null);
-
-                            m_previewGpOne[1].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpOne[1].GrpImage, null);
                     }
                 }
             }
@@ -593,18 +498,7 @@ namespace DradaVel
                 {
                     if (m_previewGpOne.Count >= 3)
                     {
-                        if (m_previewGpOne[2].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[2].GrpImage, null);
-
-                            m_previewGpOne[2].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[2].GrpImage, null);
-
-                            m_previewGpOne[2].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpOne[2].GrpImage, null);
                     }
                 }
             }
@@ -614,18 +508,7 @@ namespace DradaVel
                 {
                     if (m_previewGpOne.Count >= 4)
                     {
-                        if (m_previewGpOne[3].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[3].GrpImage, null);
-
-                            m_previewGpOne[3].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[3].GrpImage, null);
-
-                            m_previewGpOne[3].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpOne[3].GrpImage, null);
                     }
                 }
             }
@@ -635,18 +518,7 @@ namespace DradaVel
                 {
                     if (m_previewGpOne.Count >= 5)
                     {
-                        if (m_previewGpOne[4].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[4].GrpImage, null);
-
-                            m_previewGpOne[4].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[4].GrpImage, null);
-
-                            m_previewGpOne[4].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpOne[4].GrpImage, null);
                     }
                 }
             }
@@ -656,18 +528,7 @@ namespace DradaVel
                 {
                     if (m_previewGpOne.Count >= 6)
                     {
-                        if (m_previewGpOne[5].GrpImage.Source.Equals(Resource_Icon_Group_Green))
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[5].GrpImage, null);
-
-                            m_previewGpOne[5].GrpImage.Source = Resource_Icon_Group_White;
-                        }
-                        else
-                        {
-                            GroupImage_MouseDown(m_previewGpOne[5].GrpImage, null);
-
-                            m_previewGpOne[5].GrpImage.Source = Resource_Icon_Group_Green;
-                        }
+                        GroupImage_MouseDown(m_previewGpOne[5].GrpImage, null);
                     }
                 }
             }
