@@ -77,22 +77,18 @@ namespace FindSources
 
                     for (int i = 0; i < numAudioFrames * m_numBytesPerAudioFrame;) //For interlevaed
                     {
-                        fixed (Byte* b = &m_audioDataInterleaved[i])
+                        // Channel c of this frame goes to c * numAudioFrames + frame.
+                        for (int c = 0; c < NumChannels; c++)
                         {
-                            valueOut = getLeS24(b);
+                            fixed (Byte* b = &m_audioDataInterleaved[i])
+                            {
+                                valueOut = getLeS24(b);
+                            }
+
+                            m_audioDataInterleavedFromNDI[m_audioDataInterleaved_Valid_counter + c * numAudioFrames] = (valueOut / divisor) * (1.4125f * m_volume);
+
+                            i += m_numBytesPerAudioFrame / NumChannels;
                         }
-
-                        m_audioDataInterleavedFromNDI[m_audioDataInterleaved_Valid_counter] = (valueOut / divisor) * (1.4125f * m_volume);
-
-                        i += m_numBytesPerAudioFrame / NumChannels;
-                        fixed (Byte* b1 = &m_audioDataInterleaved[i])
-                        {
-                            valueOut = getLeS24(b1);
-                        }
-
-                        m_audioDataInterleavedFromNDI[m_audioDataInterleaved_Valid_counter + numAudioFrames] = (valueOut / divisor) * (1.4125f * m_volume);
-
-                        i += m_numBytesPerAudioFrame / NumChannels;
                         m_audioDataInterleaved_Valid_counter++;
                     }
                 }

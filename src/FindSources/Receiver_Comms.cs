@@ -118,7 +118,7 @@ namespace FindSources
         /// <summary>
         /// When grp is given, each listed entry whose flag for the matching group holds "True" gets
         /// a slot. Without grp, check true connects recName alone, and check false disconnects
-        /// every Rec_Grp entry whose name contains recName, ignoring case.
+        /// every Rec_Grp entry named recName, ignoring case.
         /// </summary>
         public void BD_Group(string GrpID, string recName, bool check,  ObservableCollection<DradaVel.Grp_Src> grp = null)
         {
@@ -168,9 +168,9 @@ namespace FindSources
                 }
                 else
                 {
-                    for(int i = 0; i < Rec_Grp.Count; i++)
+                    for(int i = Rec_Grp.Count - 1; i >= 0; i--)
                     {
-                        if(Rec_Grp[i].Name.ToLower().Contains(recName.ToLower()))
+                        if(Rec_Grp[i].Name.ToLower().Equals(recName.ToLower()))
                         {
                             for (int j = 0; j < 6; j++) { DisconnectSource(recName, j); }
                             Rec_Grp.Remove(Rec_Grp[i]);
@@ -183,8 +183,8 @@ namespace FindSources
         }
 
         /// <summary>
-        /// Matching uses Contains, so one name can affect several slots whose names share that
-        /// text.
+        /// Matching is by the whole name, so a name inside another source's name affects only its
+        /// own slot.
         /// </summary>
         public void UnMute_Source(string source)
         {
@@ -193,7 +193,7 @@ namespace FindSources
                 {
                     if (_source[j] != null)
                     {
-                        if (_source[j].Contains(source))
+                        if (_source[j].Equals(source))
                         {
                             mute_Source[j] = true;
                         }
@@ -208,7 +208,7 @@ namespace FindSources
                 {
                     if (_source[j] != null)
                     {
-                        if (_source[j].Contains(source))
+                        if (_source[j].Equals(source))
                         {
                             mute_Source[j] = false;
                         }
@@ -227,7 +227,7 @@ namespace FindSources
             {
                 if (_source[j] != null)
                 {
-                    if (_source[j].Contains(source))
+                    if (_source[j].Equals(source))
                     {
                         mute_Rec[j] = true;
                     }
@@ -242,7 +242,7 @@ namespace FindSources
             {
                 if (_source[j] != null)
                 {
-                    if (_source[j].Contains(source))
+                    if (_source[j].Equals(source))
                     {
                         mute_Rec[j] = false;
                     }
@@ -280,12 +280,13 @@ namespace FindSources
             {
                 if(_source[i] != null)
                 {
-                    if (_source[i].Contains(name))
+                    if (_source[i].Equals(name))
                     {
                         sendcheck[i] = false;
                         while (!sendcheck_release[i]) { Thread.Sleep(30); }
                         Marshal.FreeHGlobal(bufferPtr);
                         Marshal.FreeHGlobal(audio_frame_out[i].p_data);
+                        audio_frame_out[i].p_data = IntPtr.Zero;
                         NewTek.NDIlib.send_destroy(sendInstancePtr[i]);
                         NewTek.NDIlib.recv_destroy(_recvInstancePtr[i]);
                         NewTek.NDIlib.framesync_destroy(_framesync[i]);
@@ -380,6 +381,9 @@ namespace FindSources
 
                 for (int i = 0; i < _recvInstancePtr.Length; i++)
                 {
+                    // A slot that is being set up or released is left alone: its receiver and
+                    // framesync may not exist.
+                    if (sendcheck[i] == false) continue;
                     int Sourcecount = (int)NewTek.NDIlib.recv_get_no_connections(_recvInstancePtr[i]);
                     if (Sourcecount == 1)
                     {
@@ -622,11 +626,6 @@ namespace FindSources
 
             audio_frame_out[i].p_data = Marshal.AllocHGlobal((audio_frame_out[i].no_channels * 1600 * 4));
 
-            // Setting sendcheck here means status may already write into p_data before the
-            // receiver exists. That is why p_data is allocated above first.
-            sendcheck[i] = true;
-            sendcheck_release[i] = false;
-
 
             var source_2 = new NewTek.NDIlib.source_t
             {
@@ -639,13 +638,14 @@ namespace FindSources
                 bandwidth = NewTek.NDIlib.recv_bandwidth_e.recv_bandwidth_highest,
                 allow_video_fields = false
             };
-            // The sender is created before the receiver, so the send instance exists for the first
-            // send pass.
             BD_Sender(source, i);
             _recvInstancePtr[i] = NewTek.NDIlib.recv_create_v3(ref recvCreate);
             _framesync[i] = NewTek.NDIlib.framesync_create(_recvInstancePtr[i]);
-            // Stored last, so mute lookups only match a slot once it is fully set up.
             _source[i] = source;
+            // Set last, so status mixes and sends the slot only once its sender, receiver and
+            // framesync exist.
+            sendcheck[i] = true;
+            sendcheck_release[i] = false;
 
             Marshal.FreeHGlobal(source_2.p_ndi_name);
             Marshal.FreeHGlobal(recvCreate.p_ndi_recv_name);
@@ -714,21 +714,27 @@ namespace FindSources
 
             for (int i = 0; i < _recvInstancePtr.Length; i++)
             {
+                // As in DisconnectSource, a running comms thread lets go of the slot first.
+                sendcheck[i] = false;
+                while (_CommsThread != null && !sendcheck_release[i]) { Thread.Sleep(30); }
                 NewTek.NDIlib.recv_destroy(_recvInstancePtr[i]);
                 NewTek.NDIlib.framesync_destroy(_framesync[i]);
-                NewTek.NDIlib.destroy();
+                NewTek.NDIlib.send_destroy(sendInstancePtr[i]);
+                Marshal.FreeHGlobal(audio_frame_out[i].p_data);
                 _recvInstancePtr[i] = IntPtr.Zero;
                 _framesync[i] = IntPtr.Zero;
-                sendcheck[i] = false;
+                sendInstancePtr[i] = IntPtr.Zero;
+                audio_frame_out[i].p_data = IntPtr.Zero;
             }
+            NewTek.NDIlib.destroy();
              
         }
 
 
         IntPtr bufferPtr = IntPtr.Zero;
         /// <summary>
-        /// Captures device 0 at 48 kHz 24-bit. The handler below assumes 2 channels of 3-byte
-        /// samples.
+        /// Captures device 0 at 48 kHz 24-bit. The handler below takes the device's channels, 3
+        /// bytes a sample.
         /// </summary>
         public void Mic_Audio()
         {
@@ -764,13 +770,13 @@ namespace FindSources
                 bwp.Read(bigtempbuffer, 0, e.BytesRecorded);
 
                 int length = e.BytesRecorded;
-                int _numOfChannels = 2;
-                // 3 bytes per 24-bit sample times 2 channels gives 6 bytes per frame. A chunk of
-                // 1600 frames is therefore 9600 bytes.
+                int _numOfChannels = waveInEvent.WaveFormat.Channels;
+                // 3 bytes per 24-bit sample times 2 channels gives 6 bytes per frame. A stereo
+                // chunk of 1600 frames is therefore 9600 bytes.
                 int _bytesPerSample = 3 * _numOfChannels;
                 int _sampleBufferSize = _numOfFramesPerSample * _bytesPerSample;
-                // Integer division, so bytes beyond a whole number of 9600-byte chunks are not
-                // sent from this call. A callback under 9600 bytes sends nothing.
+                // Integer division, so bytes beyond a whole number of chunks are not sent from
+                // this call. A callback under one chunk sends nothing.
                 int _noOfSampleSets = length / _sampleBufferSize;
                 int index = 0;
                 if (bigtempbuffer != null)
@@ -802,8 +808,9 @@ namespace FindSources
                                 Marshal.Copy(floatArray, floatIndex, destFakeAudioBuffer, ndiAudioFrame.no_samples);
                                 ndiAudioFrame.timecode = NewTek.NDIlib.send_timecode_synthesize;
 
-                                InputPeak[chan] = 0.0f;
-                                for (int i = 0; i < ndiAudioFrame.no_samples; i++)
+                                // The meters show the first two channels.
+                                if (chan < InputPeak.Length) InputPeak[chan] = 0.0f;
+                                for (int i = 0; chan < InputPeak.Length && i < ndiAudioFrame.no_samples; i++)
                                 {
                                     // Reads floatArray as planar, channel-major data: index = chan
                                     // * 1600 + i.

@@ -15,6 +15,9 @@ namespace DradaVel.Tests
 
             float gain = 1.4125f;
             Assert.Equal(new[] { 0.5f * gain, 0f, -gain / 8388608f, 8388607f / 8388608f * gain }, planar);
+
+            // One channel: the same bytes are four frames of a mono feed.
+            Assert.Equal(new[] { 0.5f * gain, -gain / 8388608f, 0f, 8388607f / 8388608f * gain }, AudioSupport.convertAudioToInterleavedFloatData(4, 3, data, 1, 1.0f));
         }
     }
 }

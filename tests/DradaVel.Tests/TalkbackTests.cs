@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
 using FindSources;
 using NewTek;
@@ -92,6 +93,20 @@ namespace DradaVel.Tests
             {
                 NDIlib.send_destroy(c);
             }
+        }
+
+        [Fact]
+        public void UntickingDropsEachEntryOfThatNameAndNoOther()
+        {
+            string longer = "OTHER" + B;
+            receiver.BD_Group("GrpID_0", B, true);
+            receiver.BD_Group("GrpID_0", longer, true);
+
+            receiver.BD_Group("GrpID_0", B, false);
+
+            Assert.Equal(new[] { A, longer }, receiver.Rec_Grp.Select(g => g.Name));
+            Assert.True(float.IsNaN(Bus.Hear(Return(B))));
+            Assert.False(float.IsNaN(Bus.Hear(Return(longer))));
         }
 
         [Fact]
