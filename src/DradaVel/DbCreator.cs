@@ -135,8 +135,8 @@ namespace DradaVel {
         }
 
         /// <summary>
-        /// Runs one statement in its own transaction, with its values as parameters. The async call
-        /// is not awaited before the commit, and any error it raises is never observed here.
+        /// Runs one statement in its own transaction, with its values as parameters. An error is
+        /// thrown to the caller, and the transaction is then rolled back.
         /// </summary>
         public void executeQuery(string sqlCommand, params SQLiteParameter[] values)
         {
@@ -147,7 +147,7 @@ namespace DradaVel {
 
                     cmd.CommandText = sqlCommand;
                     cmd.Parameters.AddRange(values);
-                    var ra = cmd.ExecuteNonQueryAsync();
+                    var ra = cmd.ExecuteNonQuery();
                     trans.Commit();
                 }
             }

@@ -93,12 +93,17 @@ namespace DradaVel
                 var srcName = _findInstance.Sources[i].SourceName;
 
 
+                try
                 {
                     // A new row starts with no video, every group flag False, return name set to
                     // the source name plus _return, and CommsRS True.
                     string query = "INSERT into PublicSources(CommsSN,CommsIP,CommsEN,VideoSN,VideoIP,VideoEN,GrpID_0,GrpID_1,GrpID_2,GrpID_3,GrpID_4,GrpID_5,CommsRN,CommsRS,MixMinus) values('" + DbCreator.SqlText(name) + "','" + DbCreator.SqlText(ipAddress) + "','" + true.ToString() + "','null','null','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + DbCreator.SqlText(name) + "_return','" + true.ToString() + "','" + false.ToString() + "')";
 
                     db.fillTable(query);
+                }
+                catch (Exception ex)
+                {
+
                 }
 
                 // For each saved host, a matching name links the video; any other host tries the

@@ -44,9 +44,9 @@ namespace DradaVel
 
             foreach (var item in grpNameList)
             {
-                // The literal text "null" stored in a GrpID column marks an empty slot. Any name
-                // containing that text is treated as empty and is not listed.
-                if(!item.GrpID_0.Contains("null"))
+                // The literal text "null" stored in a GrpID column marks an empty slot. Only that
+                // exact text counts, so a name that merely contains it is listed.
+                if(!item.GrpID_0.Equals("null"))
                 {
                     // Each of the six slots is checked in order GrpID_0 to GrpID_5, so list order
                     // follows slot order, not creation order. The value field carries the column
@@ -73,7 +73,7 @@ namespace DradaVel
                     this.Grptwolst.Items.Add(grpItemList);
 
                 }
-                if (!item.GrpID_1.Contains("null"))
+                if (!item.GrpID_1.Equals("null"))
                 {
                     grpItemList = new List<GrpList>
                     {
@@ -96,7 +96,7 @@ namespace DradaVel
 
                     this.Grptwolst.Items.Add(grpItemList);
                 }
-                if (!item.GrpID_2.Contains("null"))
+                if (!item.GrpID_2.Equals("null"))
                 {
                     grpItemList = new List<GrpList>
                     {
@@ -120,7 +120,7 @@ namespace DradaVel
                     this.Grptwolst.Items.Add(grpItemList);
 
                 }
-                if (!item.GrpID_3.Contains("null"))
+                if (!item.GrpID_3.Equals("null"))
                 {
                     grpItemList = new List<GrpList>
                     {
@@ -144,7 +144,7 @@ namespace DradaVel
                     this.Grptwolst.Items.Add(grpItemList);
 
                 }
-                if (!item.GrpID_4.Contains("null"))
+                if (!item.GrpID_4.Equals("null"))
                 {
                     grpItemList = new List<GrpList>
                     {
@@ -168,7 +168,7 @@ namespace DradaVel
                     this.Grptwolst.Items.Add(grpItemList);
 
                 }
-                if (!item.GrpID_5.Contains("null"))
+                if (!item.GrpID_5.Equals("null"))
                 {
                     grpItemList = new List<GrpList>
                     {
@@ -336,9 +336,8 @@ namespace DradaVel
         }
         private void Pub_Source(string sourceName)
         {
-             // Shows only the first 7 characters of the source name. A name shorter than 7
-             // characters makes Substring throw ArgumentOutOfRangeException.
-             Header.Text = "| " + sourceName.Substring(0, 7);
+             // Shows only the first 7 characters of the source name, or all of a shorter one.
+             Header.Text = "| " + sourceName.Substring(0, Math.Min(7, sourceName.Length));
              MainViewer.ConnectedSource = new Source(sourceName);
         }
 
@@ -364,7 +363,7 @@ namespace DradaVel
             {
                 foreach (var source in grpNameList)
                 {
-                    if (source.GrpID_0.Contains("null"))
+                    if (source.GrpID_0.Equals("null"))
                     {
                         // The UPDATE has no WHERE clause, so it writes this slot in every
                         // Comms_Group row. The table is expected to hold a single row.
@@ -403,7 +402,7 @@ namespace DradaVel
                                 sourceone.GrpID_4, sourceone.GrpID_5, sourceone.CommsSN);
                         }
                     }
-                    else if (!source.GrpID_0.Contains("null") && source.GrpID_1.Contains("null"))
+                    else if (!source.GrpID_0.Equals("null") && source.GrpID_1.Equals("null"))
                     {
                         string s = "Update Comms_Group set GrpID_1 = '" + EscapeSql(sourceName) + "'";
 
@@ -437,8 +436,8 @@ namespace DradaVel
                                 sourcetwo.GrpID_4, sourcetwo.GrpID_5, sourcetwo.CommsSN);
                         }
                     }
-                    else if (!source.GrpID_0.Contains("null") && !source.GrpID_1.Contains("null") &&
-                             source.GrpID_2.Contains("null"))
+                    else if (!source.GrpID_0.Equals("null") && !source.GrpID_1.Equals("null") &&
+                             source.GrpID_2.Equals("null"))
                     {
                         string s = "Update Comms_Group set GrpID_2 = '" + EscapeSql(sourceName) + "'";
 
@@ -472,8 +471,8 @@ namespace DradaVel
                                 sourcethree.GrpID_4, sourcethree.GrpID_5, sourcethree.CommsSN);
                         }
                     }
-                    else if (!source.GrpID_0.Contains("null") && !source.GrpID_1.Contains("null") &&
-                             !source.GrpID_2.Contains("null") && source.GrpID_3.Contains("null"))
+                    else if (!source.GrpID_0.Equals("null") && !source.GrpID_1.Equals("null") &&
+                             !source.GrpID_2.Equals("null") && source.GrpID_3.Equals("null"))
                     {
                         string s = "Update Comms_Group set GrpID_3 = '" + EscapeSql(sourceName) + "'";
 
@@ -507,9 +506,9 @@ namespace DradaVel
                                 sourcefour.GrpID_4, sourcefour.GrpID_5, sourcefour.CommsSN);
                         }
                     }
-                    else if (!source.GrpID_0.Contains("null") && !source.GrpID_1.Contains("null") &&
-                             !source.GrpID_2.Contains("null") && !source.GrpID_3.Contains("null") &&
-                             source.GrpID_4.Contains("null"))
+                    else if (!source.GrpID_0.Equals("null") && !source.GrpID_1.Equals("null") &&
+                             !source.GrpID_2.Equals("null") && !source.GrpID_3.Equals("null") &&
+                             source.GrpID_4.Equals("null"))
                     {
                         string s = "Update Comms_Group set GrpID_4 = '" + EscapeSql(sourceName) + "'";
 
@@ -543,9 +542,9 @@ namespace DradaVel
                                 sourcefive.GrpID_4, sourcefive.GrpID_5, sourcefive.CommsSN);
                         }
                     }
-                    else if (!source.GrpID_0.Contains("null") && !source.GrpID_1.Contains("null") &&
-                             !source.GrpID_2.Contains("null") && !source.GrpID_3.Contains("null") &&
-                             !source.GrpID_4.Contains("null") && source.GrpID_5.Contains("null"))
+                    else if (!source.GrpID_0.Equals("null") && !source.GrpID_1.Equals("null") &&
+                             !source.GrpID_2.Equals("null") && !source.GrpID_3.Equals("null") &&
+                             !source.GrpID_4.Equals("null") && source.GrpID_5.Equals("null"))
                     {
                         string s = "Update Comms_Group set GrpID_5 = '" + EscapeSql(sourceName) + "'";
 

@@ -637,9 +637,8 @@ namespace DradaVel
         /// </summary>
         public void remove_preview(string sourceName, List<ReceiveViewBorder> list_preview)
         {
-            // The index advances after each RemoveAt, so the entry that shifts into slot h is the
-            // next one compared.
-            for (int h = 0; h < list_preview.Count; h++)
+            // Walks from the end, so a RemoveAt never shifts an entry that is still to be compared.
+            for (int h = list_preview.Count - 1; h >= 0; h--)
             {
                 // list_preview must not contain null entries, and sourceName is compared as is,
                 // with no trimming.

@@ -60,10 +60,8 @@ namespace DradaVel
                     // appears in.
                     foreach (var item in grp_One)
                     {
-                        // Matching is by substring, not equality. A source whose name contains the
-                        // unticked name also matches, e.g. unticking "CAM 1" also matches "CAM
-                        // 10".
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        // Matching is by the whole name, so unticking "CAM 1" leaves "CAM 10".
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             // The tile leaves the visual tree first, then its preview entry is
                             // removed, then both of its receivers are disposed. This stops the
@@ -79,7 +77,7 @@ namespace DradaVel
                     }
                     foreach (var item in grp_Two)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpTwo);
@@ -101,7 +99,7 @@ namespace DradaVel
 
                     foreach (var item in grp_One)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupOneStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpOne);
@@ -112,7 +110,7 @@ namespace DradaVel
                     }
                     foreach (var item in grp_Two)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpTwo);
@@ -135,7 +133,7 @@ namespace DradaVel
 
                     foreach (var item in grp_One)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupOneStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpOne);
@@ -146,7 +144,7 @@ namespace DradaVel
                     }
                     foreach (var item in grp_Two)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpTwo);
@@ -169,7 +167,7 @@ namespace DradaVel
 
                     foreach (var item in grp_One)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupOneStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpOne);
@@ -180,7 +178,7 @@ namespace DradaVel
                     }
                     foreach (var item in grp_Two)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpTwo);
@@ -203,7 +201,7 @@ namespace DradaVel
 
                     foreach (var item in grp_One)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupOneStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpOne);
@@ -214,7 +212,7 @@ namespace DradaVel
                     }
                     foreach (var item in grp_Two)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpTwo);
@@ -237,7 +235,7 @@ namespace DradaVel
 
                     foreach (var item in grp_One)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupOneStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpOne);
@@ -248,7 +246,7 @@ namespace DradaVel
                     }
                     foreach (var item in grp_Two)
                     {
-                        if (item.Source.Contains(chk.Content.ToString()))
+                        if (item.Source.Equals(chk.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(item.StackPanel);
                             remove_preview(chk.Content.ToString(), m_previewGpTwo);

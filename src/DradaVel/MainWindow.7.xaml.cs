@@ -151,7 +151,8 @@ namespace DradaVel
                         }
                     }
                 }
-                
+                // As for Return, the focused control does not also act on the press.
+                e.Handled = true;
             }
             
             else if (e.Key == Key.Return) // talk group 1

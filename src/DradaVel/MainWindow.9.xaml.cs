@@ -150,8 +150,8 @@ namespace DradaVel
 
             Console.WriteLine(volumeToSet);
 
-            //make sure GroupOneStackPanel is valid before trying to find child
-            if(GroupOneStackPanel!=null){
+            //make sure GroupTwoStackPanel is valid before trying to find child
+            if(GroupTwoStackPanel!=null){
                 
                 //find the slider, grab the panel, select the radio button and call GetSelectedAudio
                 ReceiveView result = GroupTwoStackPanel.Children.Cast<UIElement>()

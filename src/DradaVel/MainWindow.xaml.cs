@@ -171,6 +171,7 @@ namespace DradaVel
                     System.Windows.MessageBox.Show("Cannot run NDI.");
                 }
                 Close();
+                return;
             }
             ShortCutKeys();
 
@@ -331,7 +332,7 @@ namespace DradaVel
                 string[] slots = { item.GrpID_0, item.GrpID_1, item.GrpID_2, item.GrpID_3, item.GrpID_4, item.GrpID_5 };
                 for (int n = 0; n < slots.Length; n++)
                 {
-                    if (!slots[n].Contains("null"))
+                    if (!slots[n].Equals("null"))
                     {
                         receivers[n].BD_Group("GrpID_" + n, null, true, grps);
                     }
@@ -379,7 +380,8 @@ namespace DradaVel
         }
 
         /// <summary>
-        /// Closing the window stops the receivers' threads and the finders, so the program ends.
+        /// Closing the window stops the receivers' threads and the finders that were started, so
+        /// the program ends.
         /// </summary>
         private void TheMainWindow_Closed(object sender, EventArgs e)
         {
@@ -388,8 +390,8 @@ namespace DradaVel
             {
                 receiver.Dispose();
             }
-            Find.DisposeFinder();
-            Public_Sources.DisposeFinder();
+            if (Find.IsAlive()) Find.DisposeFinder();
+            if (Public_Sources.IsAlive()) Public_Sources.DisposeFinder();
         }
 
         private void Deactivate_Click(object sender, RoutedEventArgs e)

@@ -32,7 +32,6 @@ namespace DradaVel
             if (MainViewer != null)
             {
 
-                MainViewer.Dispose();
                 MainViewer.Disconnect();
                 MainViewer.ConnectedSource = new NewTek.NDI.Source(sourceName, Ipaddress);
             }
@@ -43,6 +42,7 @@ namespace DradaVel
             if (MainViewer != null)
                 MainViewer.Dispose();
             MainViewer.Disconnect();
+            base.OnClosed(e);
         }
 
         public void MaximizeToSecondaryMonitor()

@@ -30,8 +30,8 @@ namespace DradaVel.Tests
             var db = OpenFresh();
             Assert.True(File.Exists(Environment.CurrentDirectory + "\\DB\\BDCommsPro.db"));
 
-            db.fillTable(Columns + "('A (COMMS)','10.0.0.1','True','A (Cam)','10.0.0.2','True','False','False','True','False','False','False','A (COMMS)_return','True','True')");
-            db.fillTable(Columns + "('B (COMMS)','10.0.0.3','True','null','null','False','True','False','False','False','False','False','B (COMMS)_return','True','False')");
+            db.fillPublic(Columns + "('A (COMMS)','10.0.0.1','True','A (Cam)','10.0.0.2','True','False','False','True','False','False','False','A (COMMS)_return','True','True')");
+            db.fillPublic(Columns + "('B (COMMS)','10.0.0.3','True','null','null','False','True','False','False','False','False','False','B (COMMS)_return','True','False')");
 
             var a = db.checkIfSourceTableContainsData("PublicSources").Single(r => r.CommsSN == "A (COMMS)");
             Assert.Equal(new[] { "10.0.0.1", "True", "A (Cam)", "10.0.0.2", "True", "True", "True" }, new[] { a.CommsIP, a.CommsEN, a.VideoSN, a.VideoIP, a.VideoEN, a.GrpID_2, a.MixMinus });
@@ -43,14 +43,14 @@ namespace DradaVel.Tests
         }
 
         [Fact]
-        public void UniqueKeysKeepOneRowPerSourceAndHost()
+        public void UniqueKeysKeepOneRowPerSourceAndHostAndTheClashIsThrown()
         {
             var db = OpenFresh();
             string row = Columns + "('A (COMMS)','1','True','null','null','False','False','False','False','False','False','False','r','True','False')";
-            db.fillTable(row);
-            db.fillTable(row);
+            db.fillPublic(row);
+            Assert.Throws<System.Data.SQLite.SQLiteException>(() => db.fillTable(row));
             db.fillTableSources("INSERT into Sources(Host_name,ip_address) values('A (Cam)','1')");
-            db.fillTableSources("INSERT into Sources(Host_name,ip_address) values('A (Cam)','2')");
+            Assert.Throws<System.Data.SQLite.SQLiteException>(() => db.fillTableSources("INSERT into Sources(Host_name,ip_address) values('A (Cam)','2')"));
 
             Assert.Single(db.checkIfSourceTableContainsData("PublicSources"));
             Assert.Equal("1", db.checkIfTableContainsData("Sources").Single().IpAddress);

@@ -55,7 +55,7 @@ namespace DradaVel.Tests
         {
             var db = DatabaseTests.OpenFresh();
             string comms = Bus.Host + " (talk)";
-            db.fillTable("INSERT into PublicSources(CommsSN,CommsIP,CommsEN,VideoSN,VideoIP,VideoEN,GrpID_0,GrpID_1,GrpID_2,GrpID_3,GrpID_4,GrpID_5,CommsRN,CommsRS,MixMinus) values('"
+            db.fillPublic("INSERT into PublicSources(CommsSN,CommsIP,CommsEN,VideoSN,VideoIP,VideoEN,GrpID_0,GrpID_1,GrpID_2,GrpID_3,GrpID_4,GrpID_5,CommsRN,CommsRS,MixMinus) values('"
                 + comms + "','localhost','True','null','null','False','False','False','False','False','False','False','r','True','False')");
             var find = new Find_Public_Sources();
             find.GetPublicSourceList();
