@@ -75,7 +75,7 @@ namespace DradaVel
 
             NDIlib.tally_t tally_state = new NDIlib.tally_t();
 
-            NDIlib.send_get_tally((System.IntPtr)0, ref tally_state, (uint)0);
+            NDIlib.send_get_tally(System.IntPtr.Zero, ref tally_state, 0);
         }
 
         /// <summary>

@@ -22,7 +22,6 @@ namespace DradaVel {
         /// </summary>
         string dbPath = Environment.CurrentDirectory + "\\DB";
 
-        string op = Environment.CurrentDirectory;
         /// <summary>
         /// One connection and command are shared, so only one reader may be open at a time; every
         /// reader is closed before returning.
@@ -41,7 +40,6 @@ namespace DradaVel {
         ObservableCollection<Grp_Src> Grp_sources = new ObservableCollection<Grp_Src>();
         List<Comms_Grp> Grp_Names = new List<Comms_Grp>();
         List<Rec_Grp> Rec_Names = new List<Rec_Grp>();
-        List<string> Grpone_max = new List<string>();
 
         /// <summary>
         /// Doubles single quotes so a value can sit inside a quoted SQL literal; null stays null.
@@ -147,7 +145,7 @@ namespace DradaVel {
 
                     cmd.CommandText = sqlCommand;
                     cmd.Parameters.AddRange(values);
-                    var ra = cmd.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                     trans.Commit();
                 }
             }
@@ -300,10 +298,6 @@ namespace DradaVel {
 
             sqlCommandPublicSource = query;
             executeQuery(sqlCommandPublicSource);
-
-
-            return;
-
         }
 
         public void fillTableSources(string query)

@@ -25,7 +25,6 @@ namespace DradaVel
 
         private Finder _findInstance;
         public Finder FindInstance => _findInstance;
-        private delegate void AddVideoSourceDelegate(string srcName, string ipAddress, string name, string computerName);
 
         /// <summary>
         /// Opens or creates the database and tables before the finder starts raising change events.
@@ -67,10 +66,8 @@ namespace DradaVel
             for (int i = 0; i < _findInstance.Sources.Count; i++)
             {
 
-                var computerName = _findInstance.Sources[i].ComputerName;
                 var ipAddress = _findInstance.Sources[i].IpAddress;
                 var name = _findInstance.Sources[i].Name;
-                var srcName = _findInstance.Sources[i].SourceName;
 
 
 
@@ -83,7 +80,7 @@ namespace DradaVel
 
                     db.fillTable(query);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
 
                 }
@@ -112,7 +109,7 @@ namespace DradaVel
 
                             }
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
 
                         }

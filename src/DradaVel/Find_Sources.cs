@@ -25,17 +25,13 @@ namespace DradaVel
         static string[] str = new string[1] { "MeldeFen-Comms" };
         DbCreator db = new DbCreator();
 
-        List<Grp_Src> sources = new List<Grp_Src>();
         List<Sources> Pubsources = new List<Sources>();
-        System.Collections.ObjectModel.ObservableCollection<Grp_Src> grps = new System.Collections.ObjectModel.ObservableCollection<Grp_Src>();
 
         public List<NDISource> myItemList { get; set; }
 
         private Finder _findInstance;
         private List<MeldeFenCommPair> _meldeFenCommPairs;
         private List<NdiVideoSource> mainView_ndiVideoSources;
-
-        private delegate void AddVideoSourceDelegate(string srcName, string ipAddress, string name, string computerName);
 
         public Finder FindInstance => _findInstance;
 
@@ -87,10 +83,8 @@ namespace DradaVel
             for (int i = 0; i < _findInstance.Sources.Count; i++)
             {
 
-                var computerName = _findInstance.Sources[i].ComputerName;
                 var ipAddress = _findInstance.Sources[i].IpAddress;
                 var name = _findInstance.Sources[i].Name;
-                var srcName = _findInstance.Sources[i].SourceName;
 
 
                 try
@@ -101,7 +95,7 @@ namespace DradaVel
 
                     db.fillTable(query);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
 
                 }
@@ -126,14 +120,14 @@ namespace DradaVel
                         }
                         else
                         {
-                            string query = "INSERT into PublicSources(CommsSN,CommsIP,CommsEN,VideoSN,VideoIP,VideoEN,GrpID_0,GrpID_1,GrpID_2,GrpID_3,GrpID_4,GrpID_5,CommsRN,CommsRS,MixMinus) values('" + DbCreator.SqlText(name) + "','" + DbCreator.SqlText(ipAddress) + "','" + true.ToString() + "','" + "null" + "','" + "null" + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + DbCreator.SqlText(name) + "_return','" + true.ToString() + "','" + false.ToString() + "')";
+                            string query = "INSERT into PublicSources(CommsSN,CommsIP,CommsEN,VideoSN,VideoIP,VideoEN,GrpID_0,GrpID_1,GrpID_2,GrpID_3,GrpID_4,GrpID_5,CommsRN,CommsRS,MixMinus) values('" + DbCreator.SqlText(name) + "','" + DbCreator.SqlText(ipAddress) + "','" + true.ToString() + "','null','null','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + false.ToString() + "','" + DbCreator.SqlText(name) + "_return','" + true.ToString() + "','" + false.ToString() + "')";
                               db.fillTable(query);
                         }
 
 
 
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
 
                     }
@@ -184,7 +178,7 @@ namespace DradaVel
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

@@ -49,8 +49,6 @@ namespace DradaVel
             if (e.Key == Key.Space) //talk all channels
             {
 
-                // btn1tk's Content holds the talk-all state as the text "on" or "off".
-                var i = btn1tk;
                 btn1.ImageSource = Resource_Icon_Talk_Active;
 
                 // All six receivers are set together, so the talk-all state covers every
@@ -63,21 +61,20 @@ namespace DradaVel
                 receiver_Comms_five.mic_play = true;
 
                 level = true;
-                i.Content = "on";
+                // btn1tk's Content holds the talk-all state as the text "on" or "off".
+                btn1tk.Content = "on";
                 // Marks the key as handled so the focused control does not also act on the Space
                 // press, for example by clicking a focused button.
                 e.Handled = true;                 
             }
             else if (e.Key == Key.Return && Keyboard.IsKeyDown(Key.LeftCtrl)) //talk group 2
             {
-                var i = btn3tk;
-
                 // Stores the state as it was before this press, so Grp_Two_talk reads "off" on the
                 // press that turns talk on.
-                Grp_Two_talk = i.Content.ToString();
+                Grp_Two_talk = btn3tk.Content.ToString();
                 // Acts only while group 2 talk is "off". When it is already "on", this press
                 // changes nothing.
-                if (i.Content.Equals("off"))
+                if (btn3tk.Content.Equals("off"))
                 {
                     // level is set before the group check, so it becomes true even when no group
                     // is selected and only the dialog appears.
@@ -106,7 +103,7 @@ namespace DradaVel
                             btn3.ImageSource = Resource_Icon_Group2_Talk_Active;
 
                             receiver_Comms_zero.mic_play = true;                            
-                            i.Content = "on";
+                            btn3tk.Content = "on";
                            
                         }
                         else if (Grp_Two.Contains("GrpID_1"))
@@ -114,7 +111,7 @@ namespace DradaVel
                             btn3.ImageSource = Resource_Icon_Group2_Talk_Active;
 
                             receiver_Comms_one.mic_play = true;                           
-                            i.Content = "on";
+                            btn3tk.Content = "on";
                             
                         }
                         else if (Grp_Two.Contains("GrpID_2"))
@@ -122,7 +119,7 @@ namespace DradaVel
                             btn3.ImageSource = Resource_Icon_Group2_Talk_Active;
 
                             receiver_Comms_two.mic_play = true;                           
-                            i.Content = "on";
+                            btn3tk.Content = "on";
                            
                         }
                         else if (Grp_Two.Contains("GrpID_3"))
@@ -130,7 +127,7 @@ namespace DradaVel
                             btn3.ImageSource = Resource_Icon_Group2_Talk_Active;
 
                             receiver_Comms_three.mic_play = true;                           
-                            i.Content = "on";
+                            btn3tk.Content = "on";
                            
                         }
                         else if (Grp_Two.Contains("GrpID_4"))
@@ -138,7 +135,7 @@ namespace DradaVel
                             btn3.ImageSource = Resource_Icon_Group2_Talk_Active;
 
                             receiver_Comms_four.mic_play = true;                           
-                            i.Content = "on";
+                            btn3tk.Content = "on";
                             
                         }
                         else if (Grp_Two.Contains("GrpID_5"))
@@ -146,7 +143,7 @@ namespace DradaVel
                             btn3.ImageSource = Resource_Icon_Group2_Talk_Active;
 
                             receiver_Comms_five.mic_play = true;                           
-                            i.Content = "on";
+                            btn3tk.Content = "on";
                             
                         }
                     }
@@ -159,11 +156,9 @@ namespace DradaVel
             {
                 // This is the group 1 version of the Ctrl+Return branch. It reads Grp_One and
                 // btn2tk, and it follows the same off-only and first-match rules.
-                var i = btn2tk;
-
                 // Records the state from before this press, in the same way as Grp_Two_talk.
-                Grp_One_talk = i.Content.ToString();
-                if (i.Content.Equals("off"))
+                Grp_One_talk = btn2tk.Content.ToString();
+                if (btn2tk.Content.Equals("off"))
                 {
                     level = true;
 
@@ -185,37 +180,37 @@ namespace DradaVel
                         {                           
                             receiver_Comms_zero.mic_play = true;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_Active;
-                            i.Content = "on";
+                            btn2tk.Content = "on";
                         }
                         else if (Grp_One.Contains("GrpID_1"))
                         {                           
                             receiver_Comms_one.mic_play = true;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_Active;
-                            i.Content = "on";
+                            btn2tk.Content = "on";
                         }
                         else if (Grp_One.Contains("GrpID_2"))
                         {                           
                             receiver_Comms_two.mic_play = true;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_Active;
-                            i.Content = "on";
+                            btn2tk.Content = "on";
                         }
                         else if (Grp_One.Contains("GrpID_3"))
                         {                           
                             receiver_Comms_three.mic_play = true;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_Active;
-                            i.Content = "on";
+                            btn2tk.Content = "on";
                         }
                         else if (Grp_One.Contains("GrpID_4"))
                         {                           
                             receiver_Comms_four.mic_play = true;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_Active;
-                            i.Content = "on";
+                            btn2tk.Content = "on";
                         }
                         else if (Grp_One.Contains("GrpID_5"))
                         {                           
                             receiver_Comms_five.mic_play = true;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_Active;
-                            i.Content = "on";
+                            btn2tk.Content = "on";
                         }
                     }
                 }

@@ -44,7 +44,6 @@ namespace DradaVel
                     // regardless of group, and sets the label to "off" so the button state
                     // matches.
                     btn1.ImageSource = Resource_Icon_Talk_InActive;
-                    var btn1tkCnt = btn1tk;
                     receiver_Comms_zero.mic_play = false;
                     receiver_Comms_one.mic_play = false;
                     receiver_Comms_two.mic_play = false;
@@ -52,7 +51,7 @@ namespace DradaVel
                     receiver_Comms_four.mic_play = false;
                     receiver_Comms_five.mic_play = false;
                     level = false;
-                    btn1tkCnt.Content = "off";
+                    btn1tk.Content = "off";
                 }
                 // Marked handled so the Space release is not also delivered to a focused control
                 // such as a button.
@@ -62,10 +61,9 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    var btn3tkCnt = btn3tk;
                     // The button label doubles as the talk state. Only an "on" group is released,
                     // so releasing an idle group changes nothing.
-                    if (btn3tkCnt.Content.Equals("on"))
+                    if (btn3tk.Content.Equals("on"))
                     {
                         level = false;
                         // With no group configured, every receiver is released but the label stays
@@ -84,37 +82,37 @@ namespace DradaVel
                         {
                             receiver_Comms_zero.mic_play = false;
                             btn3.ImageSource = Resource_Icon_Group2_Talk_InActive;
-                            btn3tkCnt.Content = "off";
+                            btn3tk.Content = "off";
                         }
                         else if (Grp_Two.Contains("GrpID_1"))
                         {
                             receiver_Comms_one.mic_play = false;
                             btn3.ImageSource = Resource_Icon_Group2_Talk_InActive;
-                            btn3tkCnt.Content = "off";
+                            btn3tk.Content = "off";
                         }
                         else if (Grp_Two.Contains("GrpID_2"))
                         {
                             receiver_Comms_two.mic_play = false;
                             btn3.ImageSource = Resource_Icon_Group2_Talk_InActive;
-                            btn3tkCnt.Content = "off";
+                            btn3tk.Content = "off";
                         }
                         else if (Grp_Two.Contains("GrpID_3"))
                         {
                             receiver_Comms_three.mic_play = false;
                             btn3.ImageSource = Resource_Icon_Group2_Talk_InActive;
-                            btn3tkCnt.Content = "off";
+                            btn3tk.Content = "off";
                         }
                         else if (Grp_Two.Contains("GrpID_4"))
                         {
                             receiver_Comms_four.mic_play = false;
                             btn3.ImageSource = Resource_Icon_Group2_Talk_InActive;
-                            btn3tkCnt.Content = "off";
+                            btn3tk.Content = "off";
                         }
                         else if (Grp_Two.Contains("GrpID_5"))
                         {
                             receiver_Comms_five.mic_play = false;
                             btn3.ImageSource = Resource_Icon_Group2_Talk_InActive;
-                            btn3tkCnt.Content = "off";
+                            btn3tk.Content = "off";
                         }
 
 
@@ -127,11 +125,10 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    var btn2tkCnt = btn2tk;
                     // Grp_One_talk records the label as it was before any release below, so it can
                     // still read "on" after this handler turns talk off.
-                    Grp_One_talk = btn2tkCnt.Content.ToString();
-                    if (btn2tkCnt.Content.Equals("on"))
+                    Grp_One_talk = btn2tk.Content.ToString();
+                    if (btn2tk.Content.Equals("on"))
                     {
                         level = false;
                         if (string.IsNullOrEmpty(Grp_One))
@@ -148,37 +145,37 @@ namespace DradaVel
                         {
                             receiver_Comms_zero.mic_play = false;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_InActive;
-                            btn2tkCnt.Content = "off";
+                            btn2tk.Content = "off";
                         }
                         else if (Grp_One.Contains("GrpID_1"))
                         {
                             receiver_Comms_one.mic_play = false;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_InActive;
-                            btn2tkCnt.Content = "off";
+                            btn2tk.Content = "off";
                         }
                         else if (Grp_One.Contains("GrpID_2"))
                         {
                             receiver_Comms_two.mic_play = false;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_InActive;
-                            btn2tkCnt.Content = "off";
+                            btn2tk.Content = "off";
                         }
                         else if (Grp_One.Contains("GrpID_3"))
                         {
                             receiver_Comms_three.mic_play = false;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_InActive;
-                            btn2tkCnt.Content = "off";
+                            btn2tk.Content = "off";
                         }
                         else if (Grp_One.Contains("GrpID_4"))
                         {
                             receiver_Comms_four.mic_play = false;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_InActive;
-                            btn2tkCnt.Content = "off";
+                            btn2tk.Content = "off";
                         }
                         else if (Grp_One.Contains("GrpID_5"))
                         {
                             receiver_Comms_five.mic_play = false;
                             btn2.ImageSource = Resource_Icon_Group1_Talk_InActive;
-                            btn2tkCnt.Content = "off";
+                            btn2tk.Content = "off";
                         }
                     }
                 }
@@ -202,7 +199,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpTwo.Count > 0 && m_previewGpTwo.Count >= 2)
+                    if (m_previewGpTwo.Count >= 2)
                     {
                         m_previewGpTwo[1].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpTwo[1].Source);
@@ -213,7 +210,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpTwo.Count > 0 && m_previewGpTwo.Count >= 3)
+                    if (m_previewGpTwo.Count >= 3)
                     {
                         m_previewGpTwo[2].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpTwo[2].Source);
@@ -224,7 +221,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpTwo.Count > 0 && m_previewGpTwo.Count >= 4)
+                    if (m_previewGpTwo.Count >= 4)
                     {
                         m_previewGpTwo[3].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpTwo[3].Source);
@@ -235,7 +232,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpTwo.Count > 0 && m_previewGpTwo.Count >= 5)
+                    if (m_previewGpTwo.Count >= 5)
                     {
                         m_previewGpTwo[4].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpTwo[4].Source);
@@ -246,7 +243,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpTwo.Count > 0 && m_previewGpTwo.Count >= 6)
+                    if (m_previewGpTwo.Count >= 6)
                     {
                         m_previewGpTwo[5].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpTwo[5].Source);
@@ -269,7 +266,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 2)
+                    if (m_previewGpOne.Count >= 2)
                     {
                         m_previewGpOne[1].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpOne[1].Source);
@@ -280,7 +277,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 3)
+                    if (m_previewGpOne.Count >= 3)
                     {
                         m_previewGpOne[2].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpOne[2].Source);
@@ -291,7 +288,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 4)
+                    if (m_previewGpOne.Count >= 4)
                     {
                         m_previewGpOne[3].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpOne[3].Source);
@@ -302,7 +299,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 5)
+                    if (m_previewGpOne.Count >= 5)
                     {
                         m_previewGpOne[4].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpOne[4].Source);
@@ -313,7 +310,7 @@ namespace DradaVel
             {
                 if (currentTime.Subtract(lastPressTime).TotalMilliseconds >= 500 || lastpressedkey != e.Key)
                 {
-                    if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 6)
+                    if (m_previewGpOne.Count >= 6)
                     {
                         m_previewGpOne[5].BorderBrush = new SolidColorBrush(colorBrush);
                         mixGrpTwoMute(m_previewGpOne[5].Source);

@@ -41,8 +41,6 @@ namespace DradaVel
         private static BitmapImage Resource_Icon_Settings_White = new BitmapImage(new Uri("pack://application:,,,/DradaVel;component/Resources/Icon_Settings_White.png"));
         private static BitmapImage Resource_Icon_Talk_Active = new BitmapImage(new Uri("pack://application:,,,/DradaVel;component/Resources/ptt-red.png"));
         private static BitmapImage Resource_Icon_Talk_InActive = new BitmapImage(new Uri("pack://application:,,,/DradaVel;component/Resources/ptt-green.png"));
-        private static BitmapImage Resource_Icon_Apply_Active = new BitmapImage(new Uri("pack://application:,,,/DradaVel;component/Resources/apply-green.png"));
-        private static BitmapImage Resource_Icon_Apply_InActive = new BitmapImage(new Uri("pack://application:,,,/DradaVel;component/Resources/apply-black.png"));
         private static BitmapImage Resource_Background = new BitmapImage(new Uri("pack://application:,,,/DradaVel;component/Resources/background.png"));
 
         private static BitmapImage Resource_Icon_Group1_Talk_Active = new BitmapImage(new Uri("pack://application:,,,/DradaVel;component/Resources/group1-red.png"));
@@ -502,10 +500,8 @@ namespace DradaVel
             }
             else
             {
-                double dValue = audiosliderGrpone.Value;
-
                 //convert dB to Amplitude
-                dante_Voulme_GrpOne = Math.Pow(10, (dValue / 20));
+                dante_Voulme_GrpOne = Math.Pow(10, audiosliderGrpone.Value / 20);
             }
 
         }
@@ -523,10 +519,8 @@ namespace DradaVel
             }
             else
             {
-                double dValue = audiosliderGrptwo.Value;
-
                 //convert dB to Amplitude
-                dante_Voulme_GrpTwo = Math.Pow(10, (dValue / 20));
+                dante_Voulme_GrpTwo = Math.Pow(10, audiosliderGrptwo.Value / 20);
             }
 
         }

@@ -96,35 +96,35 @@ namespace DradaVel
         private void GpOneMuteTwo(object sender, ExecutedRoutedEventArgs e)
         {
             // Requiring a count of at least 2 keeps index 1 in range.
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count>=2)
+            if (m_previewGpOne.Count >= 2)
             {
                 volume_mute(m_previewGpOne[1].VolumeImage);
             }
         }
         private void GpOneMuteThree(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >=3)
+            if (m_previewGpOne.Count >= 3)
             {
                 volume_mute(m_previewGpOne[2].VolumeImage);
             }
         }
         private void GpOneMuteFour(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >=4)
+            if (m_previewGpOne.Count >= 4)
             {
                 volume_mute(m_previewGpOne[3].VolumeImage);
             }
         }
         private void GpOneMuteFive(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >=5)
+            if (m_previewGpOne.Count >= 5)
             {
                 volume_mute(m_previewGpOne[4].VolumeImage);
             }
         }
         private void GpOneMuteSix(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >=6)
+            if (m_previewGpOne.Count >= 6)
             {
                 volume_mute(m_previewGpOne[5].VolumeImage);
             }
@@ -143,35 +143,35 @@ namespace DradaVel
         }
         private void ToggleGpOneAudioTwo(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 2)
+            if (m_previewGpOne.Count >= 2)
             {
                 Toggle_Audio(m_previewGpOne[1].Audiochannel);
             }
         }
         private void ToggleGpOneAudiothree(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 3)
+            if (m_previewGpOne.Count >= 3)
             {
                 Toggle_Audio(m_previewGpOne[2].Audiochannel);
             }
         }
         private void ToggleGpOneAudiofour(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 4)
+            if (m_previewGpOne.Count >= 4)
             {
                 Toggle_Audio(m_previewGpOne[3].Audiochannel);
             }
         }
         private void ToggleGpOneAudiofive(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 5)
+            if (m_previewGpOne.Count >= 5)
             {
                 Toggle_Audio(m_previewGpOne[4].Audiochannel);
             }
         }
         private void ToggleGpOneAudioSix(object sender, ExecutedRoutedEventArgs e)
         {
-            if (m_previewGpOne.Count > 0 && m_previewGpOne.Count >= 6)
+            if (m_previewGpOne.Count >= 6)
             {
                 Toggle_Audio(m_previewGpOne[5].Audiochannel);
             }

@@ -40,7 +40,7 @@ namespace DradaVel
                 // switches to comms.
                 if (src == Resource_Icon_Headset_White)
                 {
-                    headsetImage.Source = Resource_Icon_Headset_Green; ;
+                    headsetImage.Source = Resource_Icon_Headset_Green;
                     // The green icon means the channel is routed to comms, and white means program
                     // audio.
                     headsetImage.audioToMeldeFenComms();

@@ -260,7 +260,7 @@ namespace DradaVel
 
             /* Get the setup variables */
             MeldeFenLog.DanteLog(Dante_Instance.Text);
-            string name = Dante_Instance.Text.ToString();
+            string name = Dante_Instance.Text;
             int interface_id, Rx_ch, Tx_ch, sample_rate, audio_samples, latence;
 
             try
@@ -270,11 +270,11 @@ namespace DradaVel
                 interface_id = DAL.GetInterfaceIndex(Interface.SelectedIndex);
                 // Channel counts, sample rate, samples per block and latency are fixed. These are
                 // the values handed to DAL.Init.
-                Rx_ch = int.Parse("4");
-                Tx_ch = int.Parse("4");
-                sample_rate = int.Parse("48000");
-                audio_samples = int.Parse("64");
-                latence = int.Parse("192");
+                Rx_ch = 4;
+                Tx_ch = 4;
+                sample_rate = 48000;
+                audio_samples = 64;
+                latence = 192;
             } catch
             {
                 return;

@@ -74,13 +74,7 @@ namespace DradaVel
         FindSources.Receiver_Comms receiver_Comms_five = new FindSources.Receiver_Comms();
         Find_Sources Find = new Find_Sources();
         Find_Public_Sources Public_Sources = new Find_Public_Sources();
-        Find_Public_Sources Find_Public = new Find_Public_Sources();
-        int im;
-        bool[] muteCheck = new bool[6];
-        int stop;
         bool level = true;
-        bool selectMax = true;
-        List<TextBlock> Texts = new List<TextBlock>();
         float Outputvol = 1.0f;
         List<NewTek.NDI.WPF.ReceiveView> rec_monitor = new List<NewTek.NDI.WPF.ReceiveView>();
         DradaVel.StudioMonitor studio = new StudioMonitor();
@@ -91,22 +85,16 @@ namespace DradaVel
         List<NewTek.NDI.WPF.ReceiveView> bd_Studio_two = new List<NewTek.NDI.WPF.ReceiveView>();
         List<Grp_One> grp_One = new List<Grp_One>();
         List<Grp_Two> grp_Two = new List<Grp_Two>();
-        List<string> obj = new List<string>();
         nint sendInstancePtr = IntPtr.Zero;
         nint sendInstancePtr_new = IntPtr.Zero;
         DispatcherTimer dispatcherTimerInit = new DispatcherTimer();
         bool InputAudio_GrpOne = true;
         bool InputAudio_Grptwo = true;
-        List<String> distinct = new List<String>();
-        List<String> sourceNames = new List<String>();
-        double fVolume = 1.0;
         double maximum = 26;
         double minimum = -40;
         int[] InputPeak = new int[32];
-        int[] OutputPeak = new int[32];
         bool _haveAudioDevice = true;
         bool _haveAudioDevice_grpTwo = true;
-        bool canDrag;
         double dante_Voulme_GrpOne = 1.0;
         double dante_Voulme_GrpTwo = 1.0;
         string Del_Grp;
@@ -116,8 +104,6 @@ namespace DradaVel
         string Grp_Two_talk;
         string Grp_One_Dante_Mix;
         string Grp_Two_Dante_Mix;
-        string statusMsg;
-        bool handled;
         NDIlib.audio_frame_v2_t audio_frame_dante;
         NDIlib.audio_frame_v2_t audio_frame_out_new;
         nint[] _recvInstancePtr = new nint[6];
@@ -128,7 +114,6 @@ namespace DradaVel
                        ("DAL_LICENCE_KEY_PLACEHOLDER");
         bool _exitThread = false;
         bool _exitThread_Two = false;
-        string Src;
         NDIlib.audio_frame_v2_t audioFrame_dante = new NDIlib.audio_frame_v2_t();
         NDIlib.audio_frame_v2_t audioFrame_dante_1 = new NDIlib.audio_frame_v2_t();
         NDIlib.audio_frame_v2_t audioFrame_dante_2 = new NDIlib.audio_frame_v2_t();
@@ -136,9 +121,6 @@ namespace DradaVel
         NDIlib.audio_frame_v2_t audioFrame_dante_4 = new NDIlib.audio_frame_v2_t();
         NDIlib.audio_frame_v2_t audioFrame_dante_5 = new NDIlib.audio_frame_v2_t();
         int[] Audio;
-        int SamplesProcessed = 0;
-        FileStream fs;
-        BinaryWriter w;
         WaveFormat _waveFormat;
         WasapiOut _wasapiOut;
         MultiplexingWaveProvider _multiplexProvider;
@@ -254,7 +236,6 @@ namespace DradaVel
             int num = DAL.GetNumInterfaces();
             for (int i = 0; i < num; i++)
             {
-                StringBuilder name = new StringBuilder(256);
                 Interface.Items.Add(DAL.GetInterfaceName(i));
             }
             if (Interface.Items.Count > 0)
@@ -470,7 +451,7 @@ namespace DradaVel
         public void Dante_NDI(int i)
         {
             NDIlib.source_t NDI_source = new NDIlib.source_t();
-            NDI_source.p_ndi_name = UTF.StringToUtf8(System.Environment.MachineName.ToString() + " (" + i.ToString() + ")");
+            NDI_source.p_ndi_name = UTF.StringToUtf8(System.Environment.MachineName + " (" + i + ")");
 
             NDIlib.recv_create_v3_t recv_create_v3_desc = new NDIlib.recv_create_v3_t();
 

@@ -70,7 +70,7 @@ namespace DradaVel
             if (this.handleOnHoldRemove_Delegate == null)
                 return;
             // The release handler runs after every release, whether or not a hold fired.
-            Application.Current.Dispatcher.Invoke((Delegate)this.handleOnHoldRemove_Delegate, (object)this, (object)e);
+            Application.Current.Dispatcher.Invoke(this.handleOnHoldRemove_Delegate, this, e);
         }
 
         private void OnPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -79,7 +79,7 @@ namespace DradaVel
             // reference without unhooking the earlier timer, which can still tick.
             this.Timer = new DispatcherTimer(DispatcherPriority.Normal, this.Dispatcher)
             {
-                Interval = TimeSpan.FromMilliseconds((double)this.MilliSecondsToWait)
+                Interval = TimeSpan.FromMilliseconds(this.MilliSecondsToWait)
             };
             this.Timer.Tick += new EventHandler(this.Timer_Tick);
             this.Timer.IsEnabled = true;
@@ -92,7 +92,7 @@ namespace DradaVel
             {
                 // Runs synchronously on the application dispatcher, so the handler finishes before
                 // the timer is torn down.
-                Application.Current.Dispatcher.Invoke((Delegate)this.handleOnHold_Delegate, (object)this, (object)e);
+                Application.Current.Dispatcher.Invoke(this.handleOnHold_Delegate, this, e);
             }
             ((DispatcherTimer)sender).Stop();
             this.ResetAndRemoveTimer();
@@ -109,7 +109,7 @@ namespace DradaVel
             this.Timer.Tick -= new EventHandler(this.Timer_Tick);
             this.Timer.IsEnabled = false;
             this.Timer.Stop();
-            this.Timer = (DispatcherTimer)null;
+            this.Timer = null;
         }
     }
 }

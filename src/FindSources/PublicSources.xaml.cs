@@ -61,9 +61,7 @@ namespace FindSources
 
         private void SourcesListBox_Loaded(object sender, RoutedEventArgs e)
         {
-            // The cursor position read here is never used; placement comes from the point given at
-            // construction.
-            var currentCursorPosition = Mouse.GetPosition(System.Windows.Application.Current.MainWindow);
+            // Placement comes from the point given at construction.
             this.Left = m_mousePoint.X;
             this.Top = m_mousePoint.Y;
         }

@@ -27,12 +27,6 @@ namespace FindSources
 
         public List<DradaVel.Update_Grp> Rec_Grp = new List<DradaVel.Update_Grp>();
 
-        List<DradaVel.Rec_Ptr> receiver_zero = new List<DradaVel.Rec_Ptr>(10);
-        List<DradaVel.Rec_Ptr> receiver_one = new List<DradaVel.Rec_Ptr>(10);
-        List<DradaVel.Rec_Ptr> receiver_two = new List<DradaVel.Rec_Ptr>(10);
-        List<DradaVel.Rec_Ptr> receiver_three = new List<DradaVel.Rec_Ptr>(10);
-        List<DradaVel.Rec_Ptr> receiver_four = new List<DradaVel.Rec_Ptr>(10);
-        List<DradaVel.Rec_Ptr> receiver_five = new List<DradaVel.Rec_Ptr>(10);
         public WaveIn waveSource;
         WaveInEvent waveInEvent;
         WaveInProvider waveInProvider;
@@ -54,15 +48,11 @@ namespace FindSources
         /// slot for AddConnection.
         /// </summary>
         private IntPtr[] _recvInstancePtr = new IntPtr[6];
-        private IntPtr[] _recvInstancePtrVid = new IntPtr[6];
         private IntPtr[] _framesync = new IntPtr[6];
         private IntPtr _framesync_audio;
         private IntPtr _framesync_Dante_GrpOne;
         private IntPtr _framesync_Dante_GrpTwo;
-        private IntPtr[] _framesyncVid = new IntPtr[6];
-        private IntPtr[] _CapturedAudio = new IntPtr[6];
         private IntPtr[] sendInstancePtr = new IntPtr[6];
-        private IntPtr[] sendInstancePtrvid = new IntPtr[6];
         private IntPtr sendInstancePtr_Dante;
         private IntPtr sendInstancePtr_mic;
         public bool mic_play = false;
@@ -96,9 +86,6 @@ namespace FindSources
         /// </summary>
         private NewTek.NDIlib.audio_frame_v2_t dante_out;
 
-        private NewTek.NDIlib.video_frame_v2_t[] videoframe = new NewTek.NDIlib.video_frame_v2_t[6];
-
-        private static int[] audioNumSamples = new int[5] { 1602, 1601, 1602, 1601, 1602 };
         public static float divisor = 32768f;
         // Audio level
         private float Outputvol=1.0f;
@@ -318,7 +305,7 @@ namespace FindSources
 
             var source = new NewTek.NDIlib.source_t
             {
-                p_ndi_name = NewTek.NDI.UTF.StringToUtf8(Environment.MachineName.ToString() + " (mic_audio)")
+                p_ndi_name = NewTek.NDI.UTF.StringToUtf8(Environment.MachineName + " (mic_audio)")
             };
             var recvCreate = new NewTek.NDIlib.recv_create_v3_t
             {
@@ -384,7 +371,7 @@ namespace FindSources
                     // A slot that is being set up or released is left alone: its receiver and
                     // framesync may not exist.
                     if (sendcheck[i] == false) continue;
-                    int Sourcecount = (int)NewTek.NDIlib.recv_get_no_connections(_recvInstancePtr[i]);
+                    int Sourcecount = NewTek.NDIlib.recv_get_no_connections(_recvInstancePtr[i]);
                     if (Sourcecount == 1)
                     {
                         NewTek.NDIlib.framesync_capture_audio(_framesync[i], ref audio_frame_in[i], 48000, 2, 1600);
@@ -483,7 +470,7 @@ namespace FindSources
         {
             var source = new NewTek.NDIlib.source_t
             {
-                p_ndi_name = NewTek.NDI.UTF.StringToUtf8(Environment.MachineName.ToString() + " (Dante_GrpOne)")
+                p_ndi_name = NewTek.NDI.UTF.StringToUtf8(Environment.MachineName + " (Dante_GrpOne)")
             };
             var recvCreate = new NewTek.NDIlib.recv_create_v3_t
             {
@@ -509,7 +496,7 @@ namespace FindSources
         {
             var source = new NewTek.NDIlib.source_t
             {
-                p_ndi_name = NewTek.NDI.UTF.StringToUtf8(Environment.MachineName.ToString() + " (Dante_GrpTwo)")
+                p_ndi_name = NewTek.NDI.UTF.StringToUtf8(Environment.MachineName + " (Dante_GrpTwo)")
             };
             var recvCreate = new NewTek.NDIlib.recv_create_v3_t
             {
@@ -620,11 +607,11 @@ namespace FindSources
             audio_frame_out[i].no_channels = 2;
             audio_frame_out[i].no_samples = 1600;
             audio_frame_out[i].timecode = NewTek.NDIlib.send_timecode_synthesize;
-            audio_frame_out[i].channel_stride_in_bytes = (audio_frame_out[i].no_samples * sizeof(float));
+            audio_frame_out[i].channel_stride_in_bytes = audio_frame_out[i].no_samples * sizeof(float);
             audio_frame_out[i].p_metadata = IntPtr.Zero;
             audio_frame_out[i].timestamp = 0;
 
-            audio_frame_out[i].p_data = Marshal.AllocHGlobal((audio_frame_out[i].no_channels * 1600 * 4));
+            audio_frame_out[i].p_data = Marshal.AllocHGlobal(audio_frame_out[i].no_channels * 1600 * 4);
 
 
             var source_2 = new NewTek.NDIlib.source_t

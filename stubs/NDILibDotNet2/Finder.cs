@@ -22,8 +22,6 @@ namespace NewTek.NDI
         /// </summary>
         public string Name { get; }
         public string IpAddress { get; }
-        public string ComputerName => Name.Contains("(") ? Name.Substring(0, Name.IndexOf('(')).Trim() : Name;
-        public string SourceName => Name.Contains("(") ? Name.Substring(Name.IndexOf('(') + 1).TrimEnd(')') : "";
     }
 
     public class Finder : IDisposable
