@@ -25,13 +25,13 @@ namespace FindSources
             //Native is in 2's compliment for 32 bits
             //Need to convert to data keeping the native 2's compliment for 24 bits
             int signBit = 1;            
-            ulong valueFromByteU = ulong.Parse(valueFromByte.ToString());
+            ulong valueFromByteU = (ulong)valueFromByte;
             int BitVal = (valueFromByte & (signBit << 23));
             int valueToSubU = 0x800000;
-            if (Convert.ToBoolean(BitVal)==true)
+            if (BitVal != 0)
             {
                 valueFromByteU = valueFromByteU & (0x7fffff);
-                valueFromByte = Convert.ToInt32(valueFromByteU) - valueToSubU;
+                valueFromByte = (int)valueFromByteU - valueToSubU;
             }
    
             return valueFromByte;
@@ -49,14 +49,14 @@ namespace FindSources
 
 
             int signBit = 1;
-            ulong valueFromByteU = ulong.Parse(valueFromByte.ToString());
+            ulong valueFromByteU = (ulong)valueFromByte;
             int BitVal = (valueFromByte & (signBit << 23));
             int valueToSubU = 0x800000;
 
-            if (Convert.ToBoolean(BitVal) == true)
+            if (BitVal != 0)
             {
                 valueFromByteU = valueFromByteU & (0x7fffff);
-                valueFromByte = Convert.ToInt32(valueFromByteU) - valueToSubU;
+                valueFromByte = (int)valueFromByteU - valueToSubU;
             }
 
             return valueFromByte;
@@ -96,9 +96,8 @@ namespace FindSources
             }
 
 
-	        catch(Exception e)
+	        catch(Exception)
             {
-                var message = e.Message;
             }
             return null;
         }
