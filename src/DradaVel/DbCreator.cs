@@ -256,7 +256,7 @@ namespace DradaVel {
             return sources;
         }
 
-        public List<Comms_Grp> checkIfTableConatinsName(string tableName)
+        public List<Comms_Grp> checkIfTableContainsName(string tableName)
         {
             Grp_Names.Clear();
             command.CommandText = "SELECT * FROM " + tableName;

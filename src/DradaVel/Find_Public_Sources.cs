@@ -19,7 +19,7 @@ namespace DradaVel
         /// <summary>
         /// NDI group filter passed to the finder.
         /// </summary>
-        static string[] str = new string[1] { "Public" };
+        static string[] ndiGroups = new string[1] { "Public" };
         DbCreator db = new DbCreator();
         ObservableCollection<Grp_Src> grps = new ObservableCollection<Grp_Src>();
 
@@ -37,7 +37,7 @@ namespace DradaVel
             db.createDbConnection();
             db.createTables();
 
-            _findInstance = new Finder(true, str);
+            _findInstance = new Finder(true, ndiGroups);
             _findInstance.Sources.CollectionChanged += SourceChange;
 
             return _findInstance;

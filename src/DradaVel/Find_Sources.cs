@@ -22,7 +22,7 @@ namespace DradaVel
         /// <summary>
         /// NDI group filter passed to the finder.
         /// </summary>
-        static string[] str = new string[1] { "MeldeFen-Comms" };
+        static string[] ndiGroups = new string[1] { "MeldeFen-Comms" };
         DbCreator db = new DbCreator();
 
         List<Sources> Pubsources = new List<Sources>();
@@ -52,7 +52,7 @@ namespace DradaVel
             _meldeFenCommPairs = new List<MeldeFenCommPair>();
             mainView_ndiVideoSources = new List<NdiVideoSource>();
 
-            _findInstance = new Finder(true, str);
+            _findInstance = new Finder(true, ndiGroups);
             _findInstance.Sources.CollectionChanged += SourceChange;
 
             return _findInstance;

@@ -30,15 +30,15 @@ namespace DradaVel
             var chk = (CheckBox)sender;
             try
             {
-            // Del_Grp holds the group being edited. When it is null or empty, nothing is changed
+            // Selected_Grp holds the group being edited. When it is null or empty, nothing is changed
             // and the operator is asked to pick a group first.
-            if (!string.IsNullOrEmpty(Del_Grp))
+            if (!string.IsNullOrEmpty(Selected_Grp))
             {
             #region unchecked Group Zero
-            // Del_Grp is tested with Contains, and the branches run in order from GrpID_0 to
+            // Selected_Grp is tested with Contains, and the branches run in order from GrpID_0 to
             // GrpID_5. Only the first matching branch runs, so a value that contains several group
             // names is treated as the lowest-numbered one.
-            if (Del_Grp.Contains("GrpID_0"))
+            if (Selected_Grp.Contains("GrpID_0"))
                 {
                     // Concatenating the bool false writes the text 'False' into the column.
                     // Selected_Group and the preview builders read membership back by looking for
@@ -90,7 +90,7 @@ namespace DradaVel
             #endregion
 
             #region unchecked Group One
-            else if (Del_Grp.Contains("GrpID_1"))
+            else if (Selected_Grp.Contains("GrpID_1"))
                 {
                     // Same as the GrpID_0 branch, using column GrpID_1 and receiver_Comms_one.
                     string query = "Update PublicSources set GrpID_1 = '" + false + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
@@ -123,7 +123,7 @@ namespace DradaVel
             #endregion
 
                 #region unchecked Group Two
-                else if (Del_Grp.Contains("GrpID_2"))
+                else if (Selected_Grp.Contains("GrpID_2"))
                 {
                     // Same as the GrpID_0 branch, using column GrpID_2 and receiver_Comms_two.
                     string query = "Update PublicSources set GrpID_2 = '" + false + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
@@ -157,7 +157,7 @@ namespace DradaVel
                 #endregion
 
                 #region unchecked Group Three
-                else if (Del_Grp.Contains("GrpID_3"))
+                else if (Selected_Grp.Contains("GrpID_3"))
                 {
                     // Same as the GrpID_0 branch, using column GrpID_3 and receiver_Comms_three.
                     string query = "Update PublicSources set GrpID_3 = '" + false + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
@@ -191,7 +191,7 @@ namespace DradaVel
                 #endregion
 
                 #region unchecked Group Four
-                else if (Del_Grp.Contains("GrpID_4"))
+                else if (Selected_Grp.Contains("GrpID_4"))
                 {
                     // Same as the GrpID_0 branch, using column GrpID_4 and receiver_Comms_four.
                     string query = "Update PublicSources set GrpID_4 = '" + false + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
@@ -225,7 +225,7 @@ namespace DradaVel
                 #endregion
 
                 #region unchecked Group Five
-                else if (Del_Grp.Contains("GrpID_5"))
+                else if (Selected_Grp.Contains("GrpID_5"))
                 {
                     // Same as the GrpID_0 branch, using column GrpID_5 and receiver_Comms_five.
                     string query = "Update PublicSources set GrpID_5 = '" + false + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
@@ -274,7 +274,7 @@ namespace DradaVel
         }
 
         /// <summary>
-        /// Fills the edit list for the group named in Del_Grp. A source is listed when it is
+        /// Fills the edit list for the group named in Selected_Grp. A source is listed when it is
         /// already in that group, or when every other group column reads "False". Example, editing
         /// GrpID_0: a row with GrpID_0 'True' is listed. A row with all six columns 'False' is also
         /// listed. A row with only GrpID_3 'True' is not. A source that belongs to another group
@@ -282,9 +282,9 @@ namespace DradaVel
         /// </summary>
         public void Selected_Group()
         {
-            // Del_Grp is checked with Contains, in order from GrpID_0 to GrpID_5, and only the
+            // Selected_Grp is checked with Contains, in order from GrpID_0 to GrpID_5, and only the
             // first match builds the list. When nothing matches, the list is left as it was.
-            if (Del_Grp.Contains("GrpID_0"))
+            if (Selected_Grp.Contains("GrpID_0"))
             {
                 // The table is read again each time, so the list shows changes written by
                 // ChkItem_Unchecked.
@@ -313,7 +313,7 @@ namespace DradaVel
                     }
                 }
             }
-            else if (Del_Grp.Contains("GrpID_1"))
+            else if (Selected_Grp.Contains("GrpID_1"))
             {
                 grps = db.checkIfSourceTableContainsData("PublicSources");
                 lst.Items.Clear();
@@ -333,7 +333,7 @@ namespace DradaVel
                     }
                 }
             }
-            else if (Del_Grp.Contains("GrpID_2"))
+            else if (Selected_Grp.Contains("GrpID_2"))
             {
                 grps = db.checkIfSourceTableContainsData("PublicSources");
                 lst.Items.Clear();
@@ -353,7 +353,7 @@ namespace DradaVel
                     }
                 }
             }
-            else if (Del_Grp.Contains("GrpID_3"))
+            else if (Selected_Grp.Contains("GrpID_3"))
             {
                 grps = db.checkIfSourceTableContainsData("PublicSources");
                 lst.Items.Clear();
@@ -373,7 +373,7 @@ namespace DradaVel
                     }
                 }
             }
-            else if (Del_Grp.Contains("GrpID_4"))
+            else if (Selected_Grp.Contains("GrpID_4"))
             {
                 grps = db.checkIfSourceTableContainsData("PublicSources");
                 lst.Items.Clear();
@@ -393,7 +393,7 @@ namespace DradaVel
                     }
                 }
             }
-            else if (Del_Grp.Contains("GrpID_5"))
+            else if (Selected_Grp.Contains("GrpID_5"))
             {
                 grps = db.checkIfSourceTableContainsData("PublicSources");
                 lst.Items.Clear();

@@ -651,7 +651,7 @@ namespace DradaVel
         }
 
         /// <summary>
-        /// Checked handler for a source checkbox in the group editor. Del_Grp names the group being
+        /// Checked handler for a source checkbox in the group editor. Selected_Grp names the group being
         /// edited. The checkbox Content is the source name, which is used both as the database key
         /// (CommsSN) and as the receiver and panel identifier.
         /// </summary>
@@ -668,7 +668,7 @@ namespace DradaVel
             {
                 // Groups are told apart by substring, checked in order 0 to 5. Only the first
                 // match is handled.
-                if (Del_Grp.Contains("GrpID_0"))
+                if (Selected_Grp.Contains("GrpID_0"))
                 {
                     // A count above 5 means the group already holds six sources, so the seventh is
                     // rejected before anything is written. The count is read from the database,
@@ -739,7 +739,7 @@ namespace DradaVel
                     }
                 }
 
-                else if (Del_Grp.Contains("GrpID_1"))
+                else if (Selected_Grp.Contains("GrpID_1"))
                 {
                     // The same six-source limit applies to every group id.
                     if (db.checkIfReceiveGroup("GrpID_1").Count() > 5)
@@ -788,7 +788,7 @@ namespace DradaVel
                     }
                 }
 
-                else if (Del_Grp.Contains("GrpID_2"))
+                else if (Selected_Grp.Contains("GrpID_2"))
                 {
                     if (db.checkIfReceiveGroup("GrpID_2").Count() > 5)
                     {
@@ -834,7 +834,7 @@ namespace DradaVel
                     }
                 }
 
-                else if (Del_Grp.Contains("GrpID_3"))
+                else if (Selected_Grp.Contains("GrpID_3"))
                 {
                     if (db.checkIfReceiveGroup("GrpID_3").Count() > 5)
                     {
@@ -878,7 +878,7 @@ namespace DradaVel
                         }
                     }
                 }
-                else if (Del_Grp.Contains("GrpID_4"))
+                else if (Selected_Grp.Contains("GrpID_4"))
                 {
                     if (db.checkIfReceiveGroup("GrpID_4").Count() > 5)
                     {
@@ -922,7 +922,7 @@ namespace DradaVel
                         }
                     }
                 }
-                else if (Del_Grp.Contains("GrpID_5"))
+                else if (Selected_Grp.Contains("GrpID_5"))
                 {
                     if (db.checkIfReceiveGroup("GrpID_5").Count() > 5)
                     {

@@ -37,7 +37,7 @@ namespace DradaVel
         {
             // Rebuilds the three group lists from the Comms_Group table. All three are cleared
             // first, so calling this again never duplicates entries.
-            grpNameList = db.checkIfTableConatinsName("Comms_Group");
+            grpNameList = db.checkIfTableContainsName("Comms_Group");
             Grplst.Items.Clear();
             GrplstOne.Items.Clear();
             Grptwolst.Items.Clear();
@@ -204,7 +204,7 @@ namespace DradaVel
             var UpdateMainSource = new UpdateMainSourceDelegate(this.UpdateMainSource);
             System.Windows.Application.Current.Dispatcher.Invoke(UpdateMainSource, sourceName);
         }
-        public void GroupNameFromAnyThread(string sourceName)
+        public void MainViewerSourceFromAnyThread(string sourceName)
         {
             var Source = new SourceDelegate(this.Pub_Source);
             System.Windows.Application.Current.Dispatcher.Invoke(Source, sourceName);
@@ -355,7 +355,7 @@ namespace DradaVel
         {
             grpNameList = new List<Comms_Grp>();
 
-            this.grpNameList = this.db.checkIfTableConatinsName("Comms_Group");
+            this.grpNameList = this.db.checkIfTableContainsName("Comms_Group");
 
             this.grps = this.db.checkIfSourceTableContainsData("PublicSources");
 
@@ -596,9 +596,9 @@ namespace DradaVel
         public void UpdateList(string GrpID_0, string GrpID_1, string GrpID_2, string GrpID_3, string GrpID_4, string GrpID_5,
             string CommsSN)
         {
-                // Del_Grp holds the Tag of the clicked group, a column name such as "GrpID_2".
+                // Selected_Grp holds the Tag of the clicked group, a column name such as "GrpID_2".
                 // Null means no group is selected yet.
-                if (this.Del_Grp == null)
+                if (this.Selected_Grp == null)
                 {
                     if (GrpID_0.Contains("True") || (GrpID_1.Contains("False") && GrpID_2.Contains("False") &&
                                                      GrpID_3.Contains("False") && GrpID_4.Contains("False") &&
@@ -614,7 +614,7 @@ namespace DradaVel
                         this.lst.Items.Add(myItemList);
                     }
                 }
-                else if (this.Del_Grp.Contains("GrpID_0"))
+                else if (this.Selected_Grp.Contains("GrpID_0"))
                 {
                     if (GrpID_0.Contains("True") || (GrpID_1.Contains("False") && GrpID_2.Contains("False") &&
                                                      GrpID_3.Contains("False") && GrpID_4.Contains("False") &&
@@ -627,7 +627,7 @@ namespace DradaVel
                         this.lst.Items.Add(myItemList);
                     }
                 }
-                else if (this.Del_Grp.Contains("GrpID_1"))
+                else if (this.Selected_Grp.Contains("GrpID_1"))
                 {
                     if (GrpID_1.Contains("True") || (GrpID_0.Contains("False") && GrpID_2.Contains("False") &&
                                                      GrpID_3.Contains("False") && GrpID_4.Contains("False") &&
@@ -640,7 +640,7 @@ namespace DradaVel
                         this.lst.Items.Add(myItemList);
                     }
                 }
-                else if (this.Del_Grp.Contains("GrpID_2"))
+                else if (this.Selected_Grp.Contains("GrpID_2"))
                 {
                     if (GrpID_2.Contains("True") || (GrpID_0.Contains("False") && GrpID_1.Contains("False") &&
                                                      GrpID_3.Contains("False") && GrpID_4.Contains("False") &&
@@ -653,7 +653,7 @@ namespace DradaVel
                         this.lst.Items.Add(myItemList);
                     }
                 }
-                else if (this.Del_Grp.Contains("GrpID_3"))
+                else if (this.Selected_Grp.Contains("GrpID_3"))
                 {
                     if (GrpID_3.Contains("True") || (GrpID_0.Contains("False") && GrpID_1.Contains("False") &&
                                                      GrpID_2.Contains("False") && GrpID_4.Contains("False") &&
@@ -666,7 +666,7 @@ namespace DradaVel
                         this.lst.Items.Add(myItemList);
                     }
                 }
-                else if (this.Del_Grp.Contains("GrpID_4"))
+                else if (this.Selected_Grp.Contains("GrpID_4"))
                 {
                     if (GrpID_4.Contains("True") || (GrpID_0.Contains("False") && GrpID_1.Contains("False") &&
                                                      GrpID_2.Contains("False") && GrpID_3.Contains("False") &&
@@ -679,7 +679,7 @@ namespace DradaVel
                         this.lst.Items.Add(myItemList);
                     }
                 }
-                else if (this.Del_Grp.Contains("GrpID_5"))
+                else if (this.Selected_Grp.Contains("GrpID_5"))
                 {
                     if (GrpID_5.Contains("True") || (GrpID_0.Contains("False") && GrpID_1.Contains("False") &&
                                                      GrpID_2.Contains("False") && GrpID_3.Contains("False") &&
@@ -694,54 +694,54 @@ namespace DradaVel
                 }
         }
         /// <summary>
-        /// Renames the selected group slot, then clears the selection. Del_Grp must be set; if it
+        /// Renames the selected group slot, then clears the selection. Selected_Grp must be set; if it
         /// is null, Contains throws NullReferenceException.
         /// </summary>
         private void UpdateMainSource(string sourceName)
         {
-            if (this.Del_Grp.Contains("GrpID_0"))
+            if (this.Selected_Grp.Contains("GrpID_0"))
             {
                 string s = "Update Comms_Group set GrpID_0 = '" + EscapeSql(sourceName) + "'";
                 this.db.fillTable(s);
                 // The lists are reloaded from the database rather than edited in place, so all
                 // three stay in sync with the table.
                 this.RefreshList();
-                this.Del_Grp = null;
+                this.Selected_Grp = null;
             }
-            else if (this.Del_Grp.Contains("GrpID_1"))
+            else if (this.Selected_Grp.Contains("GrpID_1"))
             {
                 string s = "Update Comms_Group set GrpID_1 = '" + EscapeSql(sourceName) + "'";
                 this.db.fillTable(s);
                 this.RefreshList();
-                this.Del_Grp = null;
+                this.Selected_Grp = null;
             }
-            else if (this.Del_Grp.Contains("GrpID_2"))
+            else if (this.Selected_Grp.Contains("GrpID_2"))
             {
                 string s = "Update Comms_Group set GrpID_2 = '" + EscapeSql(sourceName) + "'";
                 this.db.fillTable(s);
                 this.RefreshList();
-                this.Del_Grp = null;
+                this.Selected_Grp = null;
             }
-            else if (this.Del_Grp.Contains("GrpID_3"))
+            else if (this.Selected_Grp.Contains("GrpID_3"))
             {
                 string s = "Update Comms_Group set GrpID_3 = '" + EscapeSql(sourceName) + "'";
                 this.db.fillTable(s);
                 this.RefreshList();
-                this.Del_Grp = null;
+                this.Selected_Grp = null;
             }
-            else if (this.Del_Grp.Contains("GrpID_4"))
+            else if (this.Selected_Grp.Contains("GrpID_4"))
             {
                 string s = "Update Comms_Group set GrpID_4 = '" + EscapeSql(sourceName) + "'";
                 this.db.fillTable(s);
                 this.RefreshList();
-                this.Del_Grp = null;
+                this.Selected_Grp = null;
             }
-            else if (this.Del_Grp.Contains("GrpID_5"))
+            else if (this.Selected_Grp.Contains("GrpID_5"))
             {
                 string s = "Update Comms_Group set GrpID_5 = '" + EscapeSql(sourceName) + "'";
                 this.db.fillTable(s);
                 this.RefreshList();
-                this.Del_Grp = null;
+                this.Selected_Grp = null;
             }
         }
 
@@ -791,12 +791,12 @@ namespace DradaVel
         }
 
         /// <summary>
-        /// Clears the selected group. If no group is selected, Del_Grp is null, Contains throws,
+        /// Clears the selected group. If no group is selected, Selected_Grp is null, Contains throws,
         /// and the catch shows "Please Select a Group".
         /// </summary>
         private void Button_Click_2(object sender, RoutedEventArgs e)
         {
-            this.grpNameList = this.db.checkIfTableConatinsName("Comms_Group");
+            this.grpNameList = this.db.checkIfTableContainsName("Comms_Group");
 
             this.grps = this.db.checkIfSourceTableContainsData("PublicSources");
 
@@ -806,24 +806,24 @@ namespace DradaVel
                 var receivers = CommsReceivers();
                 for (int n = 0; n < receivers.Length; n++)
                 {
-                    if (!this.Del_Grp.Contains("GrpID_" + n)) continue;
+                    if (!this.Selected_Grp.Contains("GrpID_" + n)) continue;
                     foreach (var source in this.grps)
                     {
                         string[] flags = { source.GrpID_0, source.GrpID_1, source.GrpID_2, source.GrpID_3, source.GrpID_4, source.GrpID_5 };
-                        if (flags[n].Contains("True")) receivers[n].BD_Group(this.Del_Grp, source.CommsSN, false);
+                        if (flags[n].Contains("True")) receivers[n].BD_Group(this.Selected_Grp, source.CommsSN, false);
                     }
                 }
-                if (this.Del_Grp.Contains("GrpID_0"))
+                if (this.Selected_Grp.Contains("GrpID_0"))
                 {
                     // The literal 'null' is written, not SQL NULL, because every reader tests for
                     // the text "null".
                     string s = "Update Comms_Group set GrpID_0 = 'null'";
                     this.db.fillTable(s);
                     this.RefreshList();
-                    // UpdateGrp must run before Del_Grp is reset, because it builds its SQL from
-                    // Del_Grp.
+                    // UpdateGrp must run before Selected_Grp is reset, because it builds its SQL from
+                    // Selected_Grp.
                     this.UpdateGrp();
-                    this.Del_Grp = null;
+                    this.Selected_Grp = null;
                     this.Grp_One = null;
                     this.Grp_Two = null;
                     // Stops playback of this slot's comms receiver before its panels are torn
@@ -836,13 +836,13 @@ namespace DradaVel
                     GroupTwoStackClear("GrpID_0");
                     DisplaySourcesAfterDelete(grps);
                 }
-                else if (this.Del_Grp.Contains("GrpID_1"))
+                else if (this.Selected_Grp.Contains("GrpID_1"))
                 {
                     string s = "Update Comms_Group set GrpID_1 = 'null'";
                     this.db.fillTable(s);
                     this.RefreshList();
                     this.UpdateGrp();
-                    this.Del_Grp = null;
+                    this.Selected_Grp = null;
                     this.Grp_One = null;
                     this.Grp_Two = null;
                     receiver_Comms_one.mic_play = false;
@@ -851,13 +851,13 @@ namespace DradaVel
                     GroupTwoStackClear("GrpID_1");
                     DisplaySourcesAfterDelete(grps);
                 }
-                else if (this.Del_Grp.Contains("GrpID_2"))
+                else if (this.Selected_Grp.Contains("GrpID_2"))
                 {
                     string s = "Update Comms_Group set GrpID_2 = 'null'";
                     this.db.fillTable(s);
                     this.RefreshList();
                     this.UpdateGrp();
-                    this.Del_Grp = null;
+                    this.Selected_Grp = null;
                     this.Grp_One = null;
                     this.Grp_Two = null;
                     receiver_Comms_two.mic_play = false;
@@ -866,13 +866,13 @@ namespace DradaVel
                     GroupTwoStackClear("GrpID_2");
                     DisplaySourcesAfterDelete(grps);
                 }
-                else if (this.Del_Grp.Contains("GrpID_3"))
+                else if (this.Selected_Grp.Contains("GrpID_3"))
                 {
                     string s = "Update Comms_Group set GrpID_3 = 'null'";
                     this.db.fillTable(s);
                     this.RefreshList();
                     this.UpdateGrp();
-                    this.Del_Grp = null;
+                    this.Selected_Grp = null;
                     this.Grp_One = null;
                     this.Grp_Two = null;
                     receiver_Comms_three.mic_play = false;
@@ -881,13 +881,13 @@ namespace DradaVel
                     GroupTwoStackClear("GrpID_3");
                     DisplaySourcesAfterDelete(grps);
                 }
-                else if (this.Del_Grp.Contains("GrpID_4"))
+                else if (this.Selected_Grp.Contains("GrpID_4"))
                 {
                     string s = "Update Comms_Group set GrpID_4 = 'null'";
                     this.db.fillTable(s);
                     this.RefreshList();
                     this.UpdateGrp();
-                    this.Del_Grp = null;
+                    this.Selected_Grp = null;
                     this.Grp_One = null;
                     this.Grp_Two = null;
                     receiver_Comms_four.mic_play = false;
@@ -896,13 +896,13 @@ namespace DradaVel
                     GroupTwoStackClear("GrpID_4");
                     DisplaySourcesAfterDelete(grps);
                 }
-                else if (this.Del_Grp.Contains("GrpID_5"))
+                else if (this.Selected_Grp.Contains("GrpID_5"))
                 {
                     string s = "Update Comms_Group set GrpID_5 = 'null'";
                     this.db.fillTable(s);
                     this.RefreshList();
                     this.UpdateGrp();
-                    this.Del_Grp = null;
+                    this.Selected_Grp = null;
                     this.Grp_One = null;
                     this.Grp_Two = null;
                     receiver_Comms_five.mic_play = false;
@@ -968,7 +968,7 @@ namespace DradaVel
         /// </summary>
         public void UpdateGrp()
         {
-            string s = "Update PublicSources set '" + this.Del_Grp + "' = '" + false.ToString() + "'";
+            string s = "Update PublicSources set '" + this.Selected_Grp + "' = '" + false.ToString() + "'";
 
             this.db.fillTable(s);
         }
@@ -984,7 +984,7 @@ namespace DradaVel
             if (e.ClickCount == 1)
             {
                 // Must be set before Selected_Group runs, which works on the group named here.
-                Del_Grp = t.Tag.ToString();
+                Selected_Grp = t.Tag.ToString();
                 Selected_Group();
             }
             else if (e.ClickCount > 1)

@@ -496,12 +496,12 @@ namespace DradaVel
             // 0 dB is set to exactly 1 rather than computed, so unity gain has no rounding error.
             if (audiosliderGrpone.Value == 0)
             {
-                dante_Voulme_GrpOne = 1;
+                dante_Volume_GrpOne = 1;
             }
             else
             {
                 //convert dB to Amplitude
-                dante_Voulme_GrpOne = Math.Pow(10, audiosliderGrpone.Value / 20);
+                dante_Volume_GrpOne = Math.Pow(10, audiosliderGrpone.Value / 20);
             }
 
         }
@@ -515,12 +515,12 @@ namespace DradaVel
 
             if (audiosliderGrptwo.Value == 0)
             {
-                dante_Voulme_GrpTwo = 1;
+                dante_Volume_GrpTwo = 1;
             }
             else
             {
                 //convert dB to Amplitude
-                dante_Voulme_GrpTwo = Math.Pow(10, audiosliderGrptwo.Value / 20);
+                dante_Volume_GrpTwo = Math.Pow(10, audiosliderGrptwo.Value / 20);
             }
 
         }

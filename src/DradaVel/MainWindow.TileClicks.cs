@@ -304,9 +304,9 @@ namespace DradaVel
             {
                 // SourceName is reduced to a host via Helper. The result is used as the address of
                 // the device's web login page.
-                string IPAddress = Helper.GetHostName(SettingsImage.SourceName);
+                string hostName = Helper.GetHostName(SettingsImage.SourceName);
                 // This opens the page with the system's default handler for http URLs.
-                System.Diagnostics.Process.Start(string.Format("http://{0}/login", IPAddress));
+                System.Diagnostics.Process.Start(string.Format("http://{0}/login", hostName));
 
             }
 

@@ -261,7 +261,7 @@ namespace DradaVel
             /* Get the setup variables */
             MeldeFenLog.DanteLog(Dante_Instance.Text);
             string name = Dante_Instance.Text;
-            int interface_id, Rx_ch, Tx_ch, sample_rate, audio_samples, latence;
+            int interface_id, Rx_ch, Tx_ch, sample_rate, audio_samples, latency;
 
             try
             {
@@ -274,13 +274,13 @@ namespace DradaVel
                 Tx_ch = 4;
                 sample_rate = 48000;
                 audio_samples = 64;
-                latence = 192;
+                latency = 192;
             } catch
             {
                 return;
             }
 
-            if(DAL.Init(name, interface_id, Rx_ch, Tx_ch, sample_rate, audio_samples, latence)){
+            if(DAL.Init(name, interface_id, Rx_ch, Tx_ch, sample_rate, audio_samples, latency)){
                 // Callbacks are registered only after a successful Init. The interface and
                 // instance name are then locked because they cannot change while the link runs.
                 DAL.SetCallback(Callback, Audio);
@@ -314,23 +314,23 @@ namespace DradaVel
                 InputPeak[c] = peak;
             }
 
-            if (!InputAudio_GrpOne)
+            if (!danteToNdiOff_GrpOne)
             {
-                DanteToNdi(sendInstancePtr, audio_frame_dante, 0, samples, dante_Voulme_GrpOne);
+                DanteToNdi(sendInstancePtr, audio_frame_dante, 0, samples, dante_Volume_GrpOne);
             }
-            if (!InputAudio_Grptwo)
+            if (!danteToNdiOff_GrpTwo)
             {
-                DanteToNdi(sendInstancePtr_new, audio_frame_out_new, 2 * samples, samples, dante_Voulme_GrpTwo);
+                DanteToNdi(sendInstancePtr_new, audio_frame_out_new, 2 * samples, samples, dante_Volume_GrpTwo);
             }
 
-            NdiToDante(_exitThread ? Grp_One : null, rxChannels * samples, samples);
-            NdiToDante(_exitThread_Two ? Grp_Two : null, (rxChannels + 2) * samples, samples);
+            NdiToDante(ndiToDante_GrpOne ? Grp_One : null, rxChannels * samples, samples);
+            NdiToDante(ndiToDante_GrpTwo ? Grp_Two : null, (rxChannels + 2) * samples, samples);
 
-            if (Aud_gpone)
+            if (monitorDante_GrpOne)
             {
                 MonitorDante(0, samples, ref _haveAudioDevice, ref _waveFormat, ref _bufferedProvider, ref _multiplexProvider, ref _wasapiOut);
             }
-            if (Aud_gptwo)
+            if (monitorDante_GrpTwo)
             {
                 MonitorDante(2 * samples, samples, ref _haveAudioDevice_grpTwo, ref _waveFormat_grpTwo, ref _bufferedProvider_grpTwo, ref _multiplexProvider_grpTwo, ref _wasapiOut_grpTwo);
             }
@@ -494,21 +494,21 @@ namespace DradaVel
         {
             // Checking sets the flag to true and unchecking clears it. The group one flag is kept
             // separate from the group two flag below.
-            _exitThread = true;
+            ndiToDante_GrpOne = true;
         }
 
         private void NDI_To_Danta_Unchecked(object sender, RoutedEventArgs e)
         {
-            _exitThread = false;
+            ndiToDante_GrpOne = false;
         }
         private void NDI_To_Danta_Checked_grpTwo(object sender, RoutedEventArgs e)
         {
-            _exitThread_Two = true;
+            ndiToDante_GrpTwo = true;
         }
 
         private void NDI_To_Danta_Unchecked_grpTwo(object sender, RoutedEventArgs e)
         {
-            _exitThread_Two = false;
+            ndiToDante_GrpTwo = false;
         }
 
         private void PGM_Audio(object sender, RoutedEventArgs e)
@@ -538,13 +538,13 @@ namespace DradaVel
             if (aud_btn.Content.Equals("off"))
             {
                 btnGrpone_mute.ImageSource = Resource_Icon_Volume_Green;
-                Aud_gpone = true;
+                monitorDante_GrpOne = true;
                 aud_btn.Content = "on";
             }
             else if (aud_btn.Content.Equals("on"))
             {
                 btnGrpone_mute.ImageSource = Resource_Icon_Volume_White;
-                Aud_gpone = false;
+                monitorDante_GrpOne = false;
                 aud_btn.Content = "off";
             }
         }
@@ -552,45 +552,43 @@ namespace DradaVel
         private void Audio_Dante_GrpTwo(object sender, RoutedEventArgs e)
         {
             System.Windows.Controls.Button aud_btn = sender as System.Windows.Controls.Button;
-            // Same pattern as group one, driving Aud_gptwo and its icon.
+            // Same pattern as group one, driving monitorDante_GrpTwo and its icon.
             if (aud_btn.Content.Equals("off"))
             {
                 btnGrptwo_mute.ImageSource = Resource_Icon_Volume_Green;
-                Aud_gptwo = true;
+                monitorDante_GrpTwo = true;
                 aud_btn.Content = "on";
             }
             else if (aud_btn.Content.Equals("on"))
             {
                 btnGrptwo_mute.ImageSource = Resource_Icon_Volume_White;
-                Aud_gptwo = false;
+                monitorDante_GrpTwo = false;
                 aud_btn.Content = "off";
             }
         }
 
         private void StartDalToNDI_GrpOne(object sender, RoutedEventArgs e)
         {
-            // The flag is inverted relative to the handler name. Start clears InputAudio_GrpOne
-            // and Stop sets it.
-            InputAudio_GrpOne = false;
+            // Start clears danteToNdiOff_GrpOne and Stop sets it.
+            danteToNdiOff_GrpOne = false;
         }
 
         private void StopDalToNDI_GrpOne(object sender, RoutedEventArgs e)
         {
-            InputAudio_GrpOne = true;
+            danteToNdiOff_GrpOne = true;
         }
 
         private void StartDalToNDI_GrpTwo(object sender, RoutedEventArgs e)
         {
           
-            // Start clears InputAudio_Grptwo and Stop sets it, the same inverted sense as group
-            // one.
-            InputAudio_Grptwo = false;
+            // Start clears danteToNdiOff_GrpTwo and Stop sets it, as for group one.
+            danteToNdiOff_GrpTwo = false;
         }
 
         private void StopDalToNDI_GrpTwo(object sender, RoutedEventArgs e)
         {
             
-            InputAudio_Grptwo = true;
+            danteToNdiOff_GrpTwo = true;
         }
        
     }

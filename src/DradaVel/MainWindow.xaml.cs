@@ -72,8 +72,8 @@ namespace DradaVel
         FindSources.Receiver_Comms receiver_Comms_three = new FindSources.Receiver_Comms();
         FindSources.Receiver_Comms receiver_Comms_four = new FindSources.Receiver_Comms();
         FindSources.Receiver_Comms receiver_Comms_five = new FindSources.Receiver_Comms();
-        Find_Sources Find = new Find_Sources();
-        Find_Public_Sources Public_Sources = new Find_Public_Sources();
+        Find_Sources Find_Comms = new Find_Sources();
+        Find_Public_Sources Find_Public = new Find_Public_Sources();
         bool level = true;
         float Outputvol = 1.0f;
         List<NewTek.NDI.WPF.ReceiveView> rec_monitor = new List<NewTek.NDI.WPF.ReceiveView>();
@@ -88,16 +88,16 @@ namespace DradaVel
         nint sendInstancePtr = IntPtr.Zero;
         nint sendInstancePtr_new = IntPtr.Zero;
         DispatcherTimer dispatcherTimerInit = new DispatcherTimer();
-        bool InputAudio_GrpOne = true;
-        bool InputAudio_Grptwo = true;
+        bool danteToNdiOff_GrpOne = true;
+        bool danteToNdiOff_GrpTwo = true;
         double maximum = 26;
         double minimum = -40;
         int[] InputPeak = new int[32];
         bool _haveAudioDevice = true;
         bool _haveAudioDevice_grpTwo = true;
-        double dante_Voulme_GrpOne = 1.0;
-        double dante_Voulme_GrpTwo = 1.0;
-        string Del_Grp;
+        double dante_Volume_GrpOne = 1.0;
+        double dante_Volume_GrpTwo = 1.0;
+        string Selected_Grp;
         string Grp_One;
         string Grp_Two;
         string Grp_One_talk;
@@ -112,8 +112,8 @@ namespace DradaVel
         const int MaxChannels = 32;
         private Audinate.dal_dotnet.DAL_Dotnet DAL = new Audinate.dal_dotnet.DAL_Dotnet
                        ("DAL_LICENCE_KEY_PLACEHOLDER");
-        bool _exitThread = false;
-        bool _exitThread_Two = false;
+        bool ndiToDante_GrpOne = false;
+        bool ndiToDante_GrpTwo = false;
         NDIlib.audio_frame_v2_t audioFrame_dante = new NDIlib.audio_frame_v2_t();
         NDIlib.audio_frame_v2_t audioFrame_dante_1 = new NDIlib.audio_frame_v2_t();
         NDIlib.audio_frame_v2_t audioFrame_dante_2 = new NDIlib.audio_frame_v2_t();
@@ -130,8 +130,8 @@ namespace DradaVel
         MultiplexingWaveProvider _multiplexProvider_grpTwo;
         BufferedWaveProvider _bufferedProvider_grpTwo;
         string deviceId;
-        bool Aud_gpone;
-        bool Aud_gptwo;
+        bool monitorDante_GrpOne;
+        bool monitorDante_GrpTwo;
         FindSources.AddGroup add;
         private DateTime lastPressTime;
         private Key lastpressedkey;
@@ -204,11 +204,11 @@ namespace DradaVel
             db.createDbFile();
             db.createDbConnection();
             db.createTables();
-            Public_Sources.GetPublicSourceList();
-            Find.GetSourceList();
+            Find_Public.GetPublicSourceList();
+            Find_Comms.GetSourceList();
             grps = db.checkIfSourceTableContainsData("PublicSources");
             RemoveSrcOnInit(grps);
-            grpNameList = db.checkIfTableConatinsName("Comms_Group");
+            grpNameList = db.checkIfTableContainsName("Comms_Group");
             
             audioslider.Maximum = maximum;
             audioslider.Minimum = minimum;
@@ -371,8 +371,8 @@ namespace DradaVel
             {
                 receiver.Dispose();
             }
-            if (Find.IsAlive()) Find.DisposeFinder();
-            if (Public_Sources.IsAlive()) Public_Sources.DisposeFinder();
+            if (Find_Comms.IsAlive()) Find_Comms.DisposeFinder();
+            if (Find_Public.IsAlive()) Find_Public.DisposeFinder();
         }
 
         private void Deactivate_Click(object sender, RoutedEventArgs e)

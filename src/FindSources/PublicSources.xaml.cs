@@ -87,7 +87,7 @@ namespace FindSources
             TextBlock tb = sender as TextBlock;
             // The clicked text is the source name shown, and it goes back to the main window
             // before the popup closes.
-            m_mainWindow.GroupNameFromAnyThread(tb.Text);
+            m_mainWindow.MainViewerSourceFromAnyThread(tb.Text);
             this.Close();
         }
 

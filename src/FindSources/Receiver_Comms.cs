@@ -70,11 +70,11 @@ namespace FindSources
         /// <summary>
         /// true lets this slot's incoming audio into the other slots' mixes.
         /// </summary>
-        private bool[] mute_Source = new bool[6];
+        private bool[] mix_Source = new bool[6];
         /// <summary>
         /// true lets the mic feed into this slot's output even when mic_play is false.
         /// </summary>
-        private bool[] mute_Rec = new bool[6];
+        private bool[] talk_Source = new bool[6];
 
         private NewTek.NDIlib.audio_frame_v2_t[] audio_frame_in = new NewTek.NDIlib.audio_frame_v2_t[6];
         private NewTek.NDIlib.audio_frame_v2_t[] audio_frame_out = new NewTek.NDIlib.audio_frame_v2_t[6];
@@ -182,7 +182,7 @@ namespace FindSources
                     {
                         if (_source[j].Equals(source))
                         {
-                            mute_Source[j] = true;
+                            mix_Source[j] = true;
                         }
                     }
                 }
@@ -197,7 +197,7 @@ namespace FindSources
                     {
                         if (_source[j].Equals(source))
                         {
-                            mute_Source[j] = false;
+                            mix_Source[j] = false;
                         }
                     }
                 }
@@ -216,7 +216,7 @@ namespace FindSources
                 {
                     if (_source[j].Equals(source))
                     {
-                        mute_Rec[j] = true;
+                        talk_Source[j] = true;
                     }
                 }
             }
@@ -231,7 +231,7 @@ namespace FindSources
                 {
                     if (_source[j].Equals(source))
                     {
-                        mute_Rec[j] = false;
+                        talk_Source[j] = false;
                     }
                 }
             }
@@ -351,7 +351,7 @@ namespace FindSources
                 {
                     if (sendcheck[j]==true)
                     {
-                        if (mic_play == true || mute_Rec [j]==true)
+                        if (mic_play == true || talk_Source [j]==true)
                         {
                             // Copying rather than mixing resets the slot's buffer for this pass.
                             // Clearing does the same when the mic is not wanted.
@@ -382,7 +382,7 @@ namespace FindSources
                         for (int j = 0; audio_frame_in[i].p_data != IntPtr.Zero && j <= 5; j++)
                         {
                             // j != i keeps a source's own audio out of the feed sent back to it.
-                            if (j != i && sendcheck[j] ==true && mute_Source [i] == true)
+                            if (j != i && sendcheck[j] ==true && mix_Source [i] == true)
                             {
                                 Mix(audio_frame_out[j].p_data, audio_frame_in[i].p_data, 1600 * 2);
                             }
@@ -417,12 +417,12 @@ namespace FindSources
                     NewTek.NDIlib.framesync_free_audio(_framesync_Dante_GrpTwo, ref dante_GrpTwo_audio);
                 }
 
-                bool none = false;
+                bool sent = false;
                 for (int i = 0; i <= 5; i++)
                 {
                     if (sendcheck[i] == true)
                     {
-                        none = true;
+                        sent = true;
                         // The senders use clock_audio = true, so this call paces the loop to real
                         // time whenever at least one slot is active.
                         NewTek.NDIlib.send_send_audio_v2(sendInstancePtr[i], ref audio_frame_out[i]);
@@ -436,7 +436,7 @@ namespace FindSources
                 
                 // With nothing sent there is no send clock pacing the loop, so this sleep keeps it
                 // from spinning.
-                if(none == false)
+                if(sent == false)
                 {
                     Thread.Sleep(30);
                 }
