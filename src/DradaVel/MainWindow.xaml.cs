@@ -92,7 +92,7 @@ namespace DradaVel
         bool danteToNdiOff_GrpTwo = true;
         double maximum = 26;
         double minimum = -40;
-        int[] InputPeak = new int[32];
+        int[] InputPeak = new int[MaxChannels];
         bool _haveAudioDevice = true;
         bool _haveAudioDevice_grpTwo = true;
         double dante_Volume_GrpOne = 1.0;

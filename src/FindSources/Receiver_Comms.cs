@@ -329,9 +329,9 @@ namespace FindSources
             }
             DanteGrpOne();
             DanteGrpTwo();
-            dante_out = new NewTek.NDIlib.audio_frame_v2_t { sample_rate = 48000, no_channels = 2, no_samples = 1600, timecode = NewTek.NDIlib.send_timecode_synthesize,
-                channel_stride_in_bytes = 1600 * sizeof(float), p_data = Marshal.AllocHGlobal(2 * 1600 * sizeof(float)) };
-            clear(dante_out.p_data, 1600 * 2);
+            dante_out = new NewTek.NDIlib.audio_frame_v2_t { sample_rate = 48000, no_channels = 2, no_samples = _numOfFramesPerSample, timecode = NewTek.NDIlib.send_timecode_synthesize,
+                channel_stride_in_bytes = _numOfFramesPerSample * sizeof(float), p_data = Marshal.AllocHGlobal(2 * _numOfFramesPerSample * sizeof(float)) };
+            clear(dante_out.p_data, _numOfFramesPerSample * 2);
             _CommsThread = new Thread(status);
             _CommsThread.Start();
         }
@@ -346,7 +346,7 @@ namespace FindSources
             {
                 // The framesync always returns 1600 stereo samples at 48 kHz, inserting silence if
                 // the feed lags, so each buffer is 3200 floats.
-                NewTek.NDIlib.framesync_capture_audio(_framesync_audio, ref audio,48000, 2, 1600);
+                NewTek.NDIlib.framesync_capture_audio(_framesync_audio, ref audio,48000, 2, _numOfFramesPerSample);
                 for (int j = 0; j <= 5; j++)
                 {
                     if (sendcheck[j]==true)
@@ -355,11 +355,11 @@ namespace FindSources
                         {
                             // Copying rather than mixing resets the slot's buffer for this pass.
                             // Clearing does the same when the mic is not wanted.
-                            AudioBufferInit(audio_frame_out[j].p_data, audio.p_data, 1600 * 2);
+                            AudioBufferInit(audio_frame_out[j].p_data, audio.p_data, _numOfFramesPerSample * 2);
                         }
                         else
                         {
-                            clear(audio_frame_out[j].p_data, 1600 * 2);
+                            clear(audio_frame_out[j].p_data, _numOfFramesPerSample * 2);
                         }
                         
                     }
@@ -374,17 +374,17 @@ namespace FindSources
                     int Sourcecount = NewTek.NDIlib.recv_get_no_connections(_recvInstancePtr[i]);
                     if (Sourcecount == 1)
                     {
-                        NewTek.NDIlib.framesync_capture_audio(_framesync[i], ref audio_frame_in[i], 48000, 2, 1600);
+                        NewTek.NDIlib.framesync_capture_audio(_framesync[i], ref audio_frame_in[i], 48000, 2, _numOfFramesPerSample);
                         if (audio_frame_in[i].p_data != IntPtr.Zero)
                         {
-                            Mix(dante_out.p_data, audio_frame_in[i].p_data, 1600 * 2);
+                            Mix(dante_out.p_data, audio_frame_in[i].p_data, _numOfFramesPerSample * 2);
                         }
                         for (int j = 0; audio_frame_in[i].p_data != IntPtr.Zero && j <= 5; j++)
                         {
                             // j != i keeps a source's own audio out of the feed sent back to it.
                             if (j != i && sendcheck[j] ==true && mix_Source [i] == true)
                             {
-                                Mix(audio_frame_out[j].p_data, audio_frame_in[i].p_data, 1600 * 2);
+                                Mix(audio_frame_out[j].p_data, audio_frame_in[i].p_data, _numOfFramesPerSample * 2);
                             }
                         }
                         NewTek.NDIlib.framesync_free_audio(_framesync[i], ref audio_frame_in[i]);
@@ -394,24 +394,24 @@ namespace FindSources
 
                 if (Dante_mic_play_GrpOne == true)
                 {
-                    NewTek.NDIlib.framesync_capture_audio(_framesync_Dante_GrpOne, ref dante_GrpOne_audio, 48000, 2, 1600);
+                    NewTek.NDIlib.framesync_capture_audio(_framesync_Dante_GrpOne, ref dante_GrpOne_audio, 48000, 2, _numOfFramesPerSample);
                     for (int j = 0; dante_GrpOne_audio.p_data != IntPtr.Zero && j <= 5; j++)
                     {
                         if (sendcheck[j] == true)
                         {
-                            Mix(audio_frame_out[j].p_data, dante_GrpOne_audio.p_data, 1600 * 2);
+                            Mix(audio_frame_out[j].p_data, dante_GrpOne_audio.p_data, _numOfFramesPerSample * 2);
                         }
                     }
                     NewTek.NDIlib.framesync_free_audio(_framesync_Dante_GrpOne, ref dante_GrpOne_audio);
                 }
                 if (Dante_mic_play_Grptwo == true)
                 {
-                    NewTek.NDIlib.framesync_capture_audio(_framesync_Dante_GrpTwo, ref dante_GrpTwo_audio, 48000, 2, 1600);
+                    NewTek.NDIlib.framesync_capture_audio(_framesync_Dante_GrpTwo, ref dante_GrpTwo_audio, 48000, 2, _numOfFramesPerSample);
                     for (int j = 0; dante_GrpTwo_audio.p_data != IntPtr.Zero && j <= 5; j++)
                     {
                         if (sendcheck[j] == true)
                         {
-                            Mix(audio_frame_out[j].p_data, dante_GrpTwo_audio.p_data, 1600 * 2);
+                            Mix(audio_frame_out[j].p_data, dante_GrpTwo_audio.p_data, _numOfFramesPerSample * 2);
                         }
                     }
                     NewTek.NDIlib.framesync_free_audio(_framesync_Dante_GrpTwo, ref dante_GrpTwo_audio);
@@ -464,7 +464,7 @@ namespace FindSources
         public void Mix_Dante()
         {
             NewTek.NDIlib.send_send_audio_v2(sendInstancePtr_Dante, ref dante_out);
-            clear(dante_out.p_data, 1600 * 2);
+            clear(dante_out.p_data, _numOfFramesPerSample * 2);
         }
         public void DanteGrpOne()
         {
@@ -605,13 +605,13 @@ namespace FindSources
         {
             audio_frame_out[i].sample_rate = 48000;
             audio_frame_out[i].no_channels = 2;
-            audio_frame_out[i].no_samples = 1600;
+            audio_frame_out[i].no_samples = _numOfFramesPerSample;
             audio_frame_out[i].timecode = NewTek.NDIlib.send_timecode_synthesize;
             audio_frame_out[i].channel_stride_in_bytes = audio_frame_out[i].no_samples * sizeof(float);
             audio_frame_out[i].p_metadata = IntPtr.Zero;
             audio_frame_out[i].timestamp = 0;
 
-            audio_frame_out[i].p_data = Marshal.AllocHGlobal(audio_frame_out[i].no_channels * 1600 * 4);
+            audio_frame_out[i].p_data = Marshal.AllocHGlobal(audio_frame_out[i].no_channels * _numOfFramesPerSample * 4);
 
 
             var source_2 = new NewTek.NDIlib.source_t
