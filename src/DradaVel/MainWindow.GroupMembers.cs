@@ -439,7 +439,7 @@ namespace DradaVel
                 {
                     // Membership is read from the text column, as written by ChkItem_Unchecked as
                     // "True" or "False".
-                    if (source.GrpID_0.ToString().Contains("True"))
+                    if (source.GrpID_0.Contains("True"))
                     {
                         // The group name is passed in so the tile knows which group column it
                         // belongs to. MixMinus is passed through unchanged from the row.
@@ -459,7 +459,7 @@ namespace DradaVel
                 m_previewGpOne.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_1.ToString().Contains("True"))
+                    if (source.GrpID_1.Contains("True"))
                     {
                         var stack = GetStackPanelGroupOne(source.VideoSN, source.CommsSN, "GrpID_1", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -477,7 +477,7 @@ namespace DradaVel
                 m_previewGpOne.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_2.ToString().Contains("True"))
+                    if (source.GrpID_2.Contains("True"))
                     {
                         var stack = GetStackPanelGroupOne(source.VideoSN, source.CommsSN, "GrpID_2", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -495,7 +495,7 @@ namespace DradaVel
                 m_previewGpOne.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_3.ToString().Contains("True"))
+                    if (source.GrpID_3.Contains("True"))
                     {
                         var stack = GetStackPanelGroupOne(source.VideoSN, source.CommsSN, "GrpID_3", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -513,7 +513,7 @@ namespace DradaVel
                 m_previewGpOne.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_4.ToString().Contains("True"))
+                    if (source.GrpID_4.Contains("True"))
                     {
                         var stack = GetStackPanelGroupOne(source.VideoSN, source.CommsSN, "GrpID_4", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -531,7 +531,7 @@ namespace DradaVel
                 m_previewGpOne.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_5.ToString().Contains("True"))
+                    if (source.GrpID_5.Contains("True"))
                     {
                         var stack = GetStackPanelGroupOne(source.VideoSN, source.CommsSN, "GrpID_5", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -559,7 +559,7 @@ namespace DradaVel
                 m_previewGpTwo.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_0.ToString().Contains("True"))
+                    if (source.GrpID_0.Contains("True"))
                     {
                         var stack = GetStackPanelGroupTwo(source.VideoSN, source.CommsSN, "GrpID_0", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -577,7 +577,7 @@ namespace DradaVel
                 m_previewGpTwo.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_1.ToString().Contains("True"))
+                    if (source.GrpID_1.Contains("True"))
                     {
                         var stack = GetStackPanelGroupTwo(source.VideoSN, source.CommsSN, "GrpID_1", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -595,7 +595,7 @@ namespace DradaVel
                 m_previewGpTwo.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_2.ToString().Contains("True"))
+                    if (source.GrpID_2.Contains("True"))
                     {
                         var stack = GetStackPanelGroupTwo(source.VideoSN, source.CommsSN, "GrpID_2", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -613,7 +613,7 @@ namespace DradaVel
                 m_previewGpTwo.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_3.ToString().Contains("True"))
+                    if (source.GrpID_3.Contains("True"))
                     {
                         var stack = GetStackPanelGroupTwo(source.VideoSN, source.CommsSN, "GrpID_3", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -631,7 +631,7 @@ namespace DradaVel
                 m_previewGpTwo.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_4.ToString().Contains("True"))
+                    if (source.GrpID_4.Contains("True"))
                     {
                         var stack = GetStackPanelGroupTwo(source.VideoSN, source.CommsSN, "GrpID_4", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);
@@ -649,7 +649,7 @@ namespace DradaVel
                 m_previewGpTwo.Clear();
                 foreach (var source in grps)
                 {
-                    if (source.GrpID_5.ToString().Contains("True"))
+                    if (source.GrpID_5.Contains("True"))
                     {
                         var stack = GetStackPanelGroupTwo(source.VideoSN, source.CommsSN, "GrpID_5", source.MixMinus);
                         stack.Background = new ImageBrush(Resource_Background);

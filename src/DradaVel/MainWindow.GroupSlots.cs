@@ -657,10 +657,10 @@ namespace DradaVel
         /// </summary>
         private void chkItem_Checked(object sender, RoutedEventArgs e)
         {
-            CheckBox mybut = (CheckBox)sender;
+            CheckBox chk = (CheckBox)sender;
             // Drawing the list ticks the saved members through the binding before the box is
             // loaded; only a tick by hand adds a source.
-            if (!mybut.IsLoaded)
+            if (!chk.IsLoaded)
             {
                 return;
             }
@@ -677,7 +677,7 @@ namespace DradaVel
                     {
                         // Unchecking from inside the Checked handler lets WPF raise Unchecked for
                         // this box. Whatever handles that runs before the message is shown.
-                        mybut.IsChecked = false;
+                        chk.IsChecked = false;
 
                         Messages message = new Messages();
                         message.Message.Content = "Maximum 6 sources in a Group";
@@ -688,19 +688,19 @@ namespace DradaVel
                     }
 
                     // The box is re-marked as checked before the write.
-                    mybut.IsChecked = true;
+                    chk.IsChecked = true;
 
                     // Single quotes in the source name are doubled so the name stays one SQL
                     // string literal. The flag is stored as the text "True", the result of
                     // bool.ToString().
-                    string fillTable = "Update PublicSources set GrpID_0 = '" + true.ToString() + "' where CommsSN = ('" + mybut.Content?.ToString().Replace("'", "''") + "')";
+                    string fillTable = "Update PublicSources set GrpID_0 = '" + true.ToString() + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
                     // The database row is updated first, so the six-source count on the next check
                     // already includes this source.
                     db.fillTable(fillTable);
                     // The receiver for this group is told about the new member after the database
                     // write. If the write throws, the receiver is left unchanged and the catch
                     // below runs.
-                    receiver_Comms_zero.BD_Group("GrpID_0", mybut.Content.ToString(), true);
+                    receiver_Comms_zero.BD_Group("GrpID_0", chk.Content.ToString(), true);
 
                     // A panel is only built when the group is currently shown in a slot. Grp_One
                     // is null until the first slot-one click.
@@ -709,14 +709,14 @@ namespace DradaVel
                         if (Grp_One.Contains("GrpID_0"))
                         {
                             // "False" is passed as the initial state string for the new panel.
-                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_0", "False");
+                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_0", "False");
                             stackPanel.Background = new ImageBrush(Resource_Background);
 
                             GroupOneStackPanel.Children.Add(stackPanel);
 
                             // InitMute runs after the panel is in the tree, once for each slot
                             // that shows the group.
-                            InitMute(mybut.Content.ToString(), "GrpID_0");
+                            InitMute(chk.Content.ToString(), "GrpID_0");
                         }
                     }
 
@@ -726,14 +726,14 @@ namespace DradaVel
                     {
                         if (Grp_Two.Contains("GrpID_0"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_0", "False");
+                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_0", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupTwoStackPanel.Children.Add(stackPanel);
 
                             // InitMute runs for the slot-two panel even if it already ran for slot
                             // one in this same call.
-                            InitMute(mybut.Content.ToString(), "GrpID_0");
+                            InitMute(chk.Content.ToString(), "GrpID_0");
 
                         }
                     }
@@ -744,7 +744,7 @@ namespace DradaVel
                     // The same six-source limit applies to every group id.
                     if (db.checkIfReceiveGroup("GrpID_1").Count() > 5)
                     {
-                        mybut.IsChecked = false;
+                        chk.IsChecked = false;
 
                         Messages message = new Messages();
                         message.Message.Content = "Maximum 6 sources in a Group";
@@ -756,20 +756,20 @@ namespace DradaVel
 
                     // The same quoting rule applies: single quotes in the name are doubled inside
                     // the literal.
-                    string fillTable = "Update PublicSources set GrpID_1 = '" + true.ToString() + "' where CommsSN = ('" + mybut.Content?.ToString().Replace("'", "''") + "')";
+                    string fillTable = "Update PublicSources set GrpID_1 = '" + true.ToString() + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
                     db.fillTable(fillTable);
-                    receiver_Comms_one.BD_Group("GrpID_1", mybut.Content.ToString(), true);
+                    receiver_Comms_one.BD_Group("GrpID_1", chk.Content.ToString(), true);
 
                     if (Grp_One != null)
                     {
                         if (Grp_One.Contains("GrpID_1"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_1", "False");
+                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_1", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupOneStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_1");
+                            InitMute(chk.Content.ToString(), "GrpID_1");
                         }
                     }
 
@@ -777,12 +777,12 @@ namespace DradaVel
                     {
                         if (Grp_Two.Contains("GrpID_1"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_1", "False");
+                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_1", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupTwoStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_1");
+                            InitMute(chk.Content.ToString(), "GrpID_1");
 
                         }
                     }
@@ -792,7 +792,7 @@ namespace DradaVel
                 {
                     if (db.checkIfReceiveGroup("GrpID_2").Count() > 5)
                     {
-                        mybut.IsChecked = false;
+                        chk.IsChecked = false;
 
                         Messages message = new Messages();
                         message.Message.Content = "Maximum 6 sources in a Group";
@@ -802,20 +802,20 @@ namespace DradaVel
 
                     }
 
-                    string fillTable = "Update PublicSources set GrpID_2 = '" + true.ToString() + "' where CommsSN = ('" + mybut.Content?.ToString().Replace("'", "''") + "')";
+                    string fillTable = "Update PublicSources set GrpID_2 = '" + true.ToString() + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
                     db.fillTable(fillTable);
-                    receiver_Comms_two.BD_Group("GrpID_2", mybut.Content.ToString(), true);
+                    receiver_Comms_two.BD_Group("GrpID_2", chk.Content.ToString(), true);
 
                     if (Grp_One != null)
                     {
                         if (Grp_One.Contains("GrpID_2"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_2", "False");
+                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_2", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupOneStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_2");
+                            InitMute(chk.Content.ToString(), "GrpID_2");
                         }
                     }
 
@@ -823,12 +823,12 @@ namespace DradaVel
                     {
                         if (Grp_Two.Contains("GrpID_2"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_2", "False");
+                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_2", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupTwoStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_2");
+                            InitMute(chk.Content.ToString(), "GrpID_2");
 
                         }
                     }
@@ -838,7 +838,7 @@ namespace DradaVel
                 {
                     if (db.checkIfReceiveGroup("GrpID_3").Count() > 5)
                     {
-                        mybut.IsChecked = false;
+                        chk.IsChecked = false;
 
                         Messages message = new Messages();
                         message.Message.Content = "Maximum 6 sources in a Group";
@@ -848,19 +848,19 @@ namespace DradaVel
 
                     }
 
-                    string fillTable = "Update PublicSources set GrpID_3 = '" + true.ToString() + "' where CommsSN = ('" + mybut.Content?.ToString().Replace("'", "''") + "')";
+                    string fillTable = "Update PublicSources set GrpID_3 = '" + true.ToString() + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
                     db.fillTable(fillTable);
-                    receiver_Comms_three.BD_Group("GrpID_3", mybut.Content.ToString(), true);
+                    receiver_Comms_three.BD_Group("GrpID_3", chk.Content.ToString(), true);
 
                     if (Grp_One != null)
                     {
                         if (Grp_One.Contains("GrpID_3"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_3", "False");
+                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_3", "False");
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupOneStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_3");
+                            InitMute(chk.Content.ToString(), "GrpID_3");
                         }
                     }
 
@@ -868,12 +868,12 @@ namespace DradaVel
                     {
                         if (Grp_Two.Contains("GrpID_3"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_3", "False");
+                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_3", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupTwoStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_3");
+                            InitMute(chk.Content.ToString(), "GrpID_3");
 
                         }
                     }
@@ -882,7 +882,7 @@ namespace DradaVel
                 {
                     if (db.checkIfReceiveGroup("GrpID_4").Count() > 5)
                     {
-                        mybut.IsChecked = false;
+                        chk.IsChecked = false;
 
                         Messages message = new Messages();
                         message.Message.Content = "Maximum 6 sources in a Group";
@@ -892,19 +892,19 @@ namespace DradaVel
 
                     }
 
-                    string fillTable = "Update PublicSources set GrpID_4 = '" + true.ToString() + "' where CommsSN = ('" + mybut.Content?.ToString().Replace("'", "''") + "')";
+                    string fillTable = "Update PublicSources set GrpID_4 = '" + true.ToString() + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
                     db.fillTable(fillTable);
-                    receiver_Comms_four.BD_Group("GrpID_4", mybut.Content.ToString(), true);
+                    receiver_Comms_four.BD_Group("GrpID_4", chk.Content.ToString(), true);
 
                     if (Grp_One != null)
                     {
                         if (Grp_One.Contains("GrpID_4"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_4", "False");
+                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_4", "False");
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupOneStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_4");
+                            InitMute(chk.Content.ToString(), "GrpID_4");
                         }
                     }
 
@@ -912,12 +912,12 @@ namespace DradaVel
                     {
                         if (Grp_Two.Contains("GrpID_4"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_4", "False");
+                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_4", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupTwoStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_4");
+                            InitMute(chk.Content.ToString(), "GrpID_4");
 
                         }
                     }
@@ -926,7 +926,7 @@ namespace DradaVel
                 {
                     if (db.checkIfReceiveGroup("GrpID_5").Count() > 5)
                     {
-                        mybut.IsChecked = false;
+                        chk.IsChecked = false;
 
                         Messages message = new Messages();
                         message.Message.Content = "Maximum 6 sources in a Group";
@@ -936,19 +936,19 @@ namespace DradaVel
 
                     }
 
-                    string fillTable = "Update PublicSources set GrpID_5 = '" + true.ToString() + "' where CommsSN = ('" + mybut.Content?.ToString().Replace("'", "''") + "')";
+                    string fillTable = "Update PublicSources set GrpID_5 = '" + true.ToString() + "' where CommsSN = ('" + chk.Content?.ToString().Replace("'", "''") + "')";
                     db.fillTable(fillTable);
-                    receiver_Comms_five.BD_Group("GrpID_5", mybut.Content.ToString(), true);
+                    receiver_Comms_five.BD_Group("GrpID_5", chk.Content.ToString(), true);
 
                     if (Grp_One != null)
                     {
                         if (Grp_One.Contains("GrpID_5"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_5", "False");
+                            StackPanel stackPanel = GetStackPanelGroupOne(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_5", "False");
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupOneStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_5");
+                            InitMute(chk.Content.ToString(), "GrpID_5");
                         }
                     }
 
@@ -956,12 +956,12 @@ namespace DradaVel
                     {
                         if (Grp_Two.Contains("GrpID_5"))
                         {
-                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(mybut.Content.ToString()), mybut.Content.ToString(), "GrpID_5", "False");
+                            StackPanel stackPanel = GetStackPanelGroupTwo(db.Video_Src(chk.Content.ToString()), chk.Content.ToString(), "GrpID_5", "False");
 
                             stackPanel.Background = new ImageBrush(Resource_Background);
                             GroupTwoStackPanel.Children.Add(stackPanel);
 
-                            InitMute(mybut.Content.ToString(), "GrpID_5");
+                            InitMute(chk.Content.ToString(), "GrpID_5");
 
                         }
                     }
@@ -974,7 +974,7 @@ namespace DradaVel
 
                 // The box is unchecked so it does not stay ticked for a source that may not have
                 // been stored.
-                mybut.IsChecked = false;
+                chk.IsChecked = false;
 
                 Messages message = new Messages();
                 message.Message.Content = "Please Select a Group";
